@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ClosePopup : MonoBehaviour
+{
+  
+    public void OnClose()
+    {
+        SoundManager.instance.PlayButtonSound();
+        this.gameObject.SetActive(false);
+    }
+}

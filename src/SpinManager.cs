@@ -1,0 +1,86 @@
+using UnityEngine;
+using System;
+using UnityEngine.UI;
+
+public class SpinManager : MonoBehaviour
+{
+    public static SpinManager instance;
+
+    void OnEnable()
+    {
+
+    }
+
+    void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+        }
+
+        // A fresh install starts with two spins; SpinTimer treats a count of exactly 2 as an
+        // unused daily allowance.
+        if (!PlayerPrefs.HasKey("TotalSpinsLeft"))
+        {
+            PlayerPrefs.SetInt("TotalSpinsLeft", 2);
+        }
+    }
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    /// <summary>
+    /// Returns true when the spinTime cooldown has under a minute left or is already past, and at
+    /// least one spin remains. spinTime holds a DateTime.ToBinary value as a string; a missing key
+    /// is seeded with now, so the first check counts as ready.
+    /// </summary>
+    public bool TimerUpdate()
+    {
+        DateTime currentTime = DateTime.Now;
+        DateTime endingTime;
+
+        endingTime = new DateTime();
+        if (PlayerPrefs.HasKey("spinTime"))
+        {
+
+            long two = Convert.ToInt64(PlayerPrefs.GetString("spinTime"));
+            endingTime = DateTime.FromBinary(two);
+        }
+        else
+        {
+            endingTime = DateTime.Now;
+            PlayerPrefs.SetString("spinTime", endingTime.ToBinary().ToString());
+            currentTime = DateTime.Now;
+        }
+
+        TimeSpan counter = currentTime.Subtract(currentTime);
+        counter = counter.Duration();
+
+        if (endingTime > currentTime)
+        {
+            counter = endingTime.Subtract(currentTime).Duration();
+        }
+
+        if (counter.Days >= 1 || (counter.Minutes <= 0 && counter.Hours <= 0))
+        {
+            if(PlayerPrefs.GetInt("TotalSpinsLeft")>0)
+                return true;
+        }
+        else
+            return false;
+
+        return false;
+    }
+  
+
+    public void Close()
+    {
+
+    }
+
+  
+
+ 
+}
