@@ -1,7 +1,5 @@
 using UnityEngine;
-using UTIL_SPACE;
 using UnityEngine.UI;
-using DG.Tweening;
 using UnityEngine.Advertisements;
 using Facebook.Unity;
 

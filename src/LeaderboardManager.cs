@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// Every method here has an empty body, so calls have no effect.
+/// Leaderboards through Unity's Social API: sign in, report a score to a named board, show the board.
 /// </summary>
 public class LeaderboardManager : MonoBehaviour
 {
@@ -10,17 +10,17 @@ public class LeaderboardManager : MonoBehaviour
 
     public static void AuthenticateToGameCenter()
     {
-
+        Social.localUser.Authenticate(success => Debug.Log("Authentication " + (success ? "successful" : "failed")));
     }
 
     public static void ReportScore(long score, string leaderboardID)
     {
-
+        Social.ReportScore(score, leaderboardID, success => Debug.Log("Score " + score + (success ? " reported" : " not reported")));
     }
 
     public static void ShowLeaderboard()
     {
-
+        Social.ShowLeaderboardUI();
     }
 }
 
@@ -44,7 +44,7 @@ public class LeaderboardView : MonoBehaviour
 
     public void OnPostScore()
     {
-        // Sends a fixed score of 100 through ReportScore, which does nothing.
+        // Sends a fixed score of 100 to the board.
         LeaderboardManager.ReportScore(100, leaderBoardID);
     }
 }

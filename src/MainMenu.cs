@@ -1,7 +1,6 @@
 using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 
 public class MainMenu : MonoBehaviour
 {

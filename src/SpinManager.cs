@@ -8,7 +8,12 @@ public class SpinManager : MonoBehaviour
 
     void OnEnable()
     {
+        GameMnager.instance.isSpinON = true;
+    }
 
+    void OnDisable()
+    {
+        GameMnager.instance.isSpinON = false;
     }
 
     void Awake()
@@ -77,7 +82,7 @@ public class SpinManager : MonoBehaviour
 
     public void Close()
     {
-
+        gameObject.SetActive(false);
     }
 
   

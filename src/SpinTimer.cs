@@ -41,7 +41,7 @@ public class SpinTimer : MonoBehaviour
     {
         // Opens the wheel by simulating a button click, only on the menu screen and only while
         // both spins are unused.
-        if(SpinManager.instance.TimerUpdate() && MenuManager.instance.gameState == GameState.MenuScreen && PlayerPrefs.GetInt("TotalSpinsLeft")== 2)
+        if(SpinManager.instance.TimerUpdate() && MenuManager.instance.gameState == GameState.MainMenu && PlayerPrefs.GetInt("TotalSpinsLeft")== 2)
         {
             spinbutton.onClick.Invoke();
             Debug.Log("Click1");

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UTIL_SPACE;
-using DG.Tweening;
 public class StateElement : MonoBehaviour
 {
     public float speed;

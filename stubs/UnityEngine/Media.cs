@@ -1,0 +1,91 @@
+// Stand-in for Unity's engine (UnityEngine): textures (real PNG in and out), sprites, sound and animation state.
+using System.IO;
+using StbImageSharp;
+using StbImageWriteSharp;
+namespace UnityEngine;
+
+public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+public class Texture : Object
+{
+	public int width { get; protected set; }
+	public int height { get; protected set; }
+}
+
+public class Texture2D : Texture
+{
+	internal byte[] px;
+	static Texture2D white;
+	public static Texture2D whiteTexture => white ??= new Texture2D(4, 4) { name = "UnityWhite" }.Fill(255);
+	public TextureFormat format { get; }
+	public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+	public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+	{
+		this.width = width; this.height = height; format = textureFormat;
+		px = new byte[width * height * 4];
+	}
+	Texture2D Fill(byte v) { for (int i = 0; i < px.Length; i++) px[i] = (i & 3) == 3 ? (byte)255 : v; return this; }
+	public void ReadPixels(Rect source, int destX, int destY) => Fill(0);
+	public void Apply() { }
+	public Color GetPixel(int x, int y) { int i = (y * width + x) * 4; return new Color32(px[i], px[i + 1], px[i + 2], px[i + 3]); }
+	public byte[] EncodeToPNG()
+	{
+		using var s = new MemoryStream();
+		new ImageWriter().WritePng(px, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s);
+		return s.ToArray();
+	}
+	public bool LoadImage(byte[] data)
+	{
+		try
+		{
+			var r = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+			width = r.Width; height = r.Height; px = r.Data;
+			return true;
+		}
+		catch { return false; }
+	}
+}
+
+public class Sprite : Object
+{
+	public Texture2D texture { get; private set; }
+	public Rect rect { get; private set; }
+	public Vector2 pivot { get; private set; }
+	public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new() { texture = texture, rect = rect, pivot = pivot, name = texture?.name };
+}
+
+public class SpriteRenderer : Behaviour
+{
+	public Sprite sprite;
+	public Color color = Color.white;
+	public int sortingOrder;
+}
+
+public class AudioClip : Object
+{
+	public int samples { get; private set; }
+	public int channels { get; private set; }
+	public int frequency { get; private set; }
+	public float length => frequency > 0 ? (float)samples / frequency : 0;
+	public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new() { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+}
+
+public class AudioSource : Behaviour
+{
+	public AudioClip clip;
+	public bool loop, mute;
+	public float volume = 1, pitch = 1;
+	double start = -1;
+	public bool isPlaying => clip && start >= 0 && (loop || Time.U < start + clip.length);
+	public void Play() => start = Time.U;
+	public void Stop() => start = -1;
+	public void Pause() => start = -1;
+	public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+}
+
+public class Animator : Behaviour
+{
+	public float speed = 1;
+	public string state { get; private set; }
+	public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
+}
