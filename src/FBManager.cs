@@ -274,6 +274,8 @@ public class FBManager : MonoBehaviour
         };
         PlayFabClientAPI.ConsumeItem (request, result =>
         {
+            Global.coins += coins;
+            Global.SaveData ();
             PlayfabManager.GetInstance ().AddCoins (coins);
 
             PopupPanel.Instance ().SetPopup ("Purchase Complete " + item.DisplayName);

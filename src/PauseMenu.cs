@@ -23,6 +23,7 @@ public class PauseMenu : MonoBehaviour
     public void OnResume()
     {
         Time.timeScale = 1;
+        GameMnager.instance.ResumeGame();
         SoundManager.instance.PlayButtonSound();
         gameObject.SetActive(false);
     }

@@ -19,10 +19,14 @@ namespace UnityEngine.Purchasing
         public OnPurchaseFailedEvent onPurchaseFailed = new OnPurchaseFailedEvent();
         public Text titleText, priceText;
 
-        void Start()
+        void Awake()
         {
             var b = GetComponent<Button>();
             if (b) b.onClick.AddListener(PurchaseProduct);
+        }
+
+        void Start()
+        {
             var p = IAPButtonStoreManager.Instance.StoreController?.products.WithID(productId);
             if (p == null) return;
             if (priceText) priceText.text = p.metadata.localizedPriceString;

@@ -75,7 +75,7 @@ public class HorizontalLayoutGroup : MonoBehaviour
 		float x = 0, s = spacing;
 		foreach (RectTransform k in t.kids)
 		{
-			if (!k.gameObject.activeInHierarchy || k.GetComponent<LayoutElement>() is { ignoreLayout: true }) continue;
+			if (!k.gameObject.activeInHierarchy || k.GetComponent<LayoutElement>() is { enabled: true, ignoreLayout: true }) continue;
 			float w = k.sizeDelta.x;
 			if (rows.Count == 0 || t.sizeDelta.x > 0 && x > 0 && x + w > t.sizeDelta.x) { rows.Add(new()); x = 0; }
 			rows[^1].Add(k);
