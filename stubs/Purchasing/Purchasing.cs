@@ -139,8 +139,7 @@ namespace UnityEngine.Purchasing
                 if (product == null) { listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable); return; }
                 bool paid = Billing(product);
                 Host.Log("Purchasing: " + product.definition.id + " " + product.metadata.localizedPriceString + (paid ? " -> paid" : " -> declined"));
-                if (paid) Deliver(product);
-                else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                Host.Later(() => { if (paid) Deliver(product); else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); });
             }
 
             void Deliver(Product product)

@@ -12,13 +12,14 @@ public static class Host
 	internal static readonly List<Coroutine> cos = new();
 	internal static readonly List<Inv> invokes = new();
 	internal static readonly List<(Object o, double t)> doomed = new();
+	internal static readonly List<Action> later = new();
 	internal static bool building;
 	const double Eps = 1e-6;
 
 	public static void Reset()
 	{
 		foreach (var t in roots) Forget(t.gameObject);
-		roots.Clear(); cos.Clear(); invokes.Clear(); doomed.Clear(); building = false;
+		roots.Clear(); cos.Clear(); invokes.Clear(); later.Clear(); doomed.Clear(); building = false;
 		LeanTween.Reset();
 		Time.T = Time.U = 0; Time.frameCount = 0; Time.timeScale = 1; Time.dt = Time.udt = FrameTime;
 		Input.down = Input.held = Input.up = false; Input.keys.Clear(); Input.pos = default;
@@ -43,6 +44,7 @@ public static class Host
 		foreach (var m in Scripts()) if (m.on && !m.started && !m.dead) { m.started = true; Life.Msg(m, "Start"); }
 		foreach (var g in Live()) if (g.activeInHierarchy && g.GetComponent<UI.HorizontalLayoutGroup>() is { enabled: true } h) h.Lay();
 		Each("Update");
+		foreach (var a in later.ToArray()) { later.Remove(a); try { a(); } catch (Exception e) { Debug.LogException(e); } }
 		foreach (var i in invokes.ToArray())
 			if (invokes.Contains(i) && Time.T >= i.t - Eps)
 			{
@@ -63,6 +65,7 @@ public static class Host
 	public static void Run(float seconds) { for (double u = 0; u < seconds - Eps; u += FrameTime) Frame(); }
 	public static void Mouse(Vector3 position, bool down, bool held, bool up) { Input.pos = position; Input.down = down; Input.held = held; Input.up = up; }
 	public static void PressKey(KeyCode key) => Input.keys.Add(key);
+	public static void Later(Action answer) => later.Add(answer); // an outside service's answer, on the next frame
 }
 
 public static class Time
