@@ -11,6 +11,21 @@ public class LaunchTests : SceneTest
         Assert.Equal(1, PlayerPrefs.GetInt("launch"));
         Assert.NotNull(Find("MainMenu"));
         Assert.Equal(GameState.MainMenu, MenuManager.instance.gameState);
+        Assert.Equal("menuMusicClip", SoundManager.instance.musicSource.clip.name);
+        Assert.True(SoundManager.instance.musicSource.isPlaying);
         Assert.True(Firebase.Analytics.FirebaseAnalytics.Enabled);
+    }
+
+    [Fact]
+    public void FreshProfileGetsACoinGiftThatIsSaved()
+    {
+        Do("wait 2.5");
+        Assert.Equal("Congratulations!", Text("BigImageTitle"));
+        int gift = int.Parse(Text("BigImageBottomText").Split(' ')[0]);
+        Assert.Contains(gift, new[] { 10, 15, 20, 25 });
+        var log = Do("click BigImageYes", "wait 3");
+        Assert.Equal(20 + gift, PlayerPrefs.GetInt("Coins"));
+        Assert.Contains("PlayFab coins +" + gift, log);
+        Assert.Null(Find("BigImagePanel"));
     }
 }
