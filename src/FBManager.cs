@@ -155,6 +155,7 @@ public class FBManager : MonoBehaviour
             Global.stageUnloacked[stage] = true;
 
             PlayfabManager.GetInstance ().SetStageData ();
+            Global.SaveStage ();
 
             //update stage panel
             StageMenu.BroadcastMessage ("UpdateDisplay");
@@ -191,6 +192,7 @@ public class FBManager : MonoBehaviour
         }
 
         PlayfabManager.GetInstance ().SetStageData ();
+        Global.SaveStage ();
 
 
         //update stage panel

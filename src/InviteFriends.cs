@@ -64,7 +64,7 @@ public class InviteFriends : MonoBehaviour
         // back.
         if (!val && selectAllToggle.isOn)
         {
-            selectAllToggle.isOn = false;
+            selectAllToggle.SetIsOnWithoutNotify (false);
         }
     }
 

@@ -178,7 +178,7 @@ public static class Application
 {
 	public static RuntimePlatform platform;
 	public static bool isEditor, isPlaying = true, isMobilePlatform = true;
-	public static string identifier = "com.emoji.game", productName = "Words to Emojis", version = "1.0", companyName = "Northwind Games";
+	public static string identifier = "com.emoji.game", productName = "Emoji Puzzle", version = "1.0", companyName = "Northwind Games";
 	public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 	public static string persistentDataPath { get; private set; }
 	static Application() => Init();
