@@ -56,7 +56,7 @@ public class PopupCoins : MonoBehaviour
         popupTitleText.text = titleText;
         popupText.text = topText;
         iconText.text = string.Empty + coins;
-        coinsStart = Global.coins;
+        coinsStart = Global.coins - coins;
         coinsIncreament = coins / coinNum;
         popupText.GetComponent<RectTransform>().sizeDelta = new Vector2(595, textHeight);
         yesText.text = yesLabel;

@@ -40,7 +40,7 @@ public class StoreTests : MenuTest
         Assert.Equal(1, PlayerPrefs.GetInt("sounds"));
         Assert.True(SoundManager.instance.musicSource.isPlaying);
         Assert.Contains("Phone opens market://details?id=com.emoji.game", log);
-        Assert.Contains("Phone opens mailto:support%40studio.example?subject=Feedback+on+Words+to+Emojis", log);
+        Assert.Contains("Phone opens mailto:support%40studio.example?subject=Feedback+on+Emoji+Puzzle", log);
         Assert.Contains("Northwind Games", Text("CreditText"));
         Assert.False(On("SettingsPanel"));
         Do("click CreditClose");
