@@ -136,14 +136,14 @@ public static class Player
         var tx = g.GetComponent<Text>();
         if (tx && !string.IsNullOrEmpty(tx.text)) sb.Append(" \"").Append(tx.text.Replace("\n", "\\n")).Append('"');
         var e = g.GetComponent<ItemEmoji>();
-        if (e) sb.Append(" [emoji:").Append(e.itemName).Append(']');
+        var ri = g.GetComponent<RawImage>();
+        if (e) sb.Append(" [emoji:").Append(ri && ri.texture ? ri.texture.name : "no picture").Append(']');
         var b = g.GetComponent<Button>();
         if (b) sb.Append(b.enabled && b.interactable ? " [button]" : " [button, not interactable]");
         var t = g.GetComponent<Toggle>();
         if (t) sb.Append(t.isOn ? " [toggle on]" : " [toggle off]");
         var im = g.GetComponent<Image>();
         if (im && im.sprite) sb.Append(" [sprite:").Append(im.sprite.name).Append(']');
-        var ri = g.GetComponent<RawImage>();
         if (!e && ri && ri.texture) sb.Append(string.IsNullOrEmpty(ri.texture.name) ? " [texture]" : " [texture:" + ri.texture.name + "]");
         var c = g.GetComponent<Collider2D>();
         if (c && c.enabled)

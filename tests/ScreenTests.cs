@@ -122,7 +122,7 @@ public class ScreenTests : SceneTest
     }
 
     [Fact]
-    public void BigImageGiftPausesShowsHeaderAndGivesOnceThenResumes()
+    public void BigImageGiftPausesShowsHeaderGivesCoinsThenResumes()
     {
         Do("click SpinClose");
         PopupBigImage.instance.setPopUpOk("Congratulations!", "Gift", "20 Coins", 20, 5, () => Global.AdCoinsOnyesAction(20));
