@@ -83,7 +83,7 @@ public static class FBRequest
 {
     public static void SendInvite(List<string> ids)
     {
-        FB.AppRequest("Come and solve emoji puzzles with me!", ids, null, null, null, "invite", "Words to Emojis", result =>
+        FB.AppRequest("Come and solve emoji puzzles with me!", ids, null, null, null, "invite", "Invite friends", result =>
         {
             Debug.Log(result.Error ?? result.RawResult);
         });
