@@ -9,7 +9,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback;
-        public string gamerSid;
     }
 
     public static class Advertisement
@@ -37,7 +36,6 @@ namespace UnityEngine.Advertisements
             public static bool isVisible { get; private set; }
             public static BannerPosition position { get; private set; } = BannerPosition.BOTTOM_CENTER;
 
-            public static void SetPosition(BannerPosition bannerPosition) => position = bannerPosition;
 
             public static void Load(string placementId = null)
             {

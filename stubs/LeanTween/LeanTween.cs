@@ -11,21 +11,17 @@ public class LTDescr
 	internal GameObject g;
 	internal float time, delay, passed;
 	internal int legs = 1, frames;
-	internal bool pp, started, destroy, unscaled;
+	internal bool pp, started, destroy;
 	internal LeanTweenType ease = LeanTweenType.linear;
 	internal Action init, done;
 	internal Action<float> apply;
 	public LTDescr setDelay(float delay) { this.delay = delay; return this; }
 	public LTDescr setEase(LeanTweenType easeType) { ease = easeType; return this; }
 	public LTDescr setEaseOutBounce() => setEase(LeanTweenType.easeOutBounce);
-	public LTDescr setEaseInQuad() => setEase(LeanTweenType.easeInQuad);
-	public LTDescr setEaseOutQuad() => setEase(LeanTweenType.easeOutQuad);
-	public LTDescr setEaseInOutQuad() => setEase(LeanTweenType.easeInOutQuad);
 	public LTDescr setLoopPingPong(int loops = -1) { pp = true; legs = loops < 1 ? -1 : loops * 2; return this; }
 	public LTDescr setLoopOnce() { pp = false; legs = 1; return this; }
 	public LTDescr setOnComplete(Action onComplete) { done = onComplete; return this; }
 	public LTDescr setDestroyOnComplete(bool doesDestroy) { destroy = doesDestroy; return this; }
-	public LTDescr setIgnoreTimeScale(bool useUnScaledTime) { unscaled = useUnScaledTime; return this; }
 	public LTDescr setFrameRate(float frameRate) { time = frames / frameRate; return this; }
 
 	internal bool Tick(float dt)
@@ -90,8 +86,6 @@ public static class LeanTween
 	public static LTDescr move(GameObject gameObject, Vector3 to, float time) { var t = gameObject.transform; return V3(gameObject, time, () => t.position, v => t.position = v, to); }
 	public static LTDescr move(RectTransform rectTrans, Vector3 to, float time) => V3(rectTrans.gameObject, time, () => rectTrans.anchoredPosition3D, v => rectTrans.anchoredPosition3D = v, to);
 	public static LTDescr moveX(GameObject gameObject, float to, float time) { var t = gameObject.transform; return F(gameObject, time, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z), to); }
-	public static LTDescr moveY(GameObject gameObject, float to, float time) { var t = gameObject.transform; return F(gameObject, time, () => t.position.y, y => t.position = new Vector3(t.position.x, y, t.position.z), to); }
-	public static LTDescr moveLocalX(GameObject gameObject, float to, float time) { var t = gameObject.transform; return F(gameObject, time, () => t.localPosition.x, x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z), to); }
 	public static LTDescr moveLocalY(GameObject gameObject, float to, float time) { var t = gameObject.transform; return F(gameObject, time, () => t.localPosition.y, y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z), to); }
 	public static LTDescr scale(GameObject gameObject, Vector3 to, float time) { var t = gameObject.transform; return V3(gameObject, time, () => t.localScale, v => t.localScale = v, to); }
 	public static LTDescr scale(RectTransform rectTrans, Vector3 to, float time) => scale(rectTrans.gameObject, to, time);
@@ -100,8 +94,6 @@ public static class LeanTween
 	public static LTDescr color(GameObject gameObject, Color to, float time) => Col(gameObject, time, false, _ => to);
 	public static LTDescr color(RectTransform rectTrans, Color to, float time) => Col(rectTrans.gameObject, time, false, _ => to);
 	public static LTDescr textColor(RectTransform rectTrans, Color to, float time) => Col(rectTrans.gameObject, time, true, _ => to);
-	public static LTDescr alpha(GameObject gameObject, float to, float time) => Col(gameObject, time, false, c => new Color(c.r, c.g, c.b, to));
-	public static LTDescr alpha(RectTransform rectTrans, float to, float time) => alpha(rectTrans.gameObject, to, time);
 	public static LTDescr play(RectTransform rectTransform, Sprite[] sprites)
 	{
 		var img = rectTransform.GetComponent<Image>();
@@ -111,7 +103,6 @@ public static class LeanTween
 		return d;
 	}
 	public static void cancel(GameObject gameObject) => tweens.RemoveAll(d => ReferenceEquals(d.g, gameObject));
-	public static void cancelAll() => tweens.Clear();
 	public static bool isTweening(GameObject gameObject) => tweens.Exists(d => ReferenceEquals(d.g, gameObject));
 
 	internal static void Reset() => tweens.Clear();
@@ -121,7 +112,7 @@ public static class LeanTween
 		{
 			if (!tweens.Contains(d)) continue;
 			bool end;
-			try { end = d.Tick(d.unscaled ? Time.unscaledDeltaTime : Time.deltaTime); }
+			try { end = d.Tick(Time.deltaTime); }
 			catch (Exception e) { Debug.LogException(e); end = true; }
 			if (!end) continue;
 			tweens.Remove(d);

@@ -70,9 +70,7 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition;
         public ProductMetadata metadata;
-        public bool availableToPurchase = true;
         public string receipt, transactionID;
-        public bool hasReceipt => receipt != null;
     }
 
     public class ProductCollection

@@ -25,10 +25,8 @@ public static class PlayerPrefs
 	public static void Save() { Directory.CreateDirectory(Application.persistentDataPath); File.WriteAllText(F, JsonConvert.SerializeObject(d, Formatting.Indented)); }
 	static void Set(string k, object v) { if (d.TryGetValue(k, out var o) && Equals(o, v)) return; d[k] = v; Save(); }
 	public static void SetInt(string key, int value) => Set(key, value);
-	public static void SetFloat(string key, float value) => Set(key, value);
 	public static void SetString(string key, string value) => Set(key, value);
 	public static int GetInt(string key, int defaultValue = 0) => d.TryGetValue(key, out var o) && o is int i ? i : defaultValue;
-	public static float GetFloat(string key, float defaultValue = 0) => d.TryGetValue(key, out var o) && o is float f ? f : defaultValue;
 	public static string GetString(string key, string defaultValue = "") => d.TryGetValue(key, out var o) && o is string s ? s : defaultValue;
 	public static bool HasKey(string key) => d.ContainsKey(key);
 	public static void DeleteKey(string key) { d.Remove(key); Save(); }
@@ -40,7 +38,6 @@ public static class JsonUtility
 	static readonly JsonSerializerSettings S = new() { ContractResolver = new R() };
 	public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, S);
 	public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, S);
-	public static void FromJsonOverwrite(string json, object target) => JsonConvert.PopulateObject(json, target, S);
 	public static string ToJson(object obj, bool prettyPrint = false) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, S);
 	class R : DefaultContractResolver
 	{

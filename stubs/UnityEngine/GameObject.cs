@@ -24,7 +24,6 @@ public sealed class GameObject : Object
 	public bool activeSelf => self;
 	public bool activeInHierarchy => !dead && !prefab && Chain;
 	internal bool Chain => self && (rt.par == null || rt.par.gameObject.Chain);
-	public bool CompareTag(string t) => tag == t;
 	public void SetActive(bool value)
 	{
 		if (self == value) return;
@@ -66,9 +65,6 @@ public sealed class GameObject : Object
 		return Host.Live().FirstOrDefault(g => g.activeInHierarchy && Path(g.rt, p, p.Length - 1));
 	}
 	static bool Path(Transform t, string[] p, int i) => t.name == p[i] && (i == 0 || t.par != null && Path(t.par, p, i - 1));
-	public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Live().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-	public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-	public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
 	public void SendMessage(string methodName, object value = null, SendMessageOptions options = 0) => Msg(methodName, value, options, false);
 	public void SendMessage(string methodName, SendMessageOptions options) => Msg(methodName, null, options, false);

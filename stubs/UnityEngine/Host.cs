@@ -21,7 +21,7 @@ public static class Host
 		foreach (var t in roots) Forget(t.gameObject);
 		roots.Clear(); cos.Clear(); invokes.Clear(); later.Clear(); doomed.Clear(); building = false;
 		LeanTween.Reset();
-		Time.T = Time.U = 0; Time.frameCount = 0; Time.timeScale = 1; Time.dt = Time.udt = FrameTime;
+		Time.T = Time.U = 0; Time.frameCount = 0; Time.timeScale = 1; Time.dt = FrameTime;
 		Input.down = Input.held = Input.up = false; Input.keys.Clear(); Input.pos = default;
 		Application.Init(); PlayerPrefs.Load(); Resources.cache.Clear(); Random.InitState(1);
 		EventSystems.EventSystem.current = null; Social.Reset(); AndroidJavaObject.Calls.Clear();
@@ -40,7 +40,7 @@ public static class Host
 
 	public static void Frame()
 	{
-		Time.frameCount++; Time.dt = FrameTime * Time.timeScale; Time.udt = FrameTime;
+		Time.frameCount++; Time.dt = FrameTime * Time.timeScale;
 		foreach (var m in Scripts()) if (m.on && !m.started && !m.dead) { m.started = true; Life.Msg(m, "Start"); }
 		foreach (var g in Live()) if (g.activeInHierarchy && g.GetComponent<UI.HorizontalLayoutGroup>() is { enabled: true } h) h.Lay();
 		Each("Update");
@@ -48,7 +48,7 @@ public static class Host
 		foreach (var i in invokes.ToArray())
 			if (invokes.Contains(i) && Time.T >= i.t - Eps)
 			{
-				if (i.r > 0) i.t += i.r; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (i.b.dead) continue;
 				if (Life.Find(i.b.GetType(), i.m) is { } f) Life.Call(i.b, f);
 				else Debug.LogError("Trying to Invoke method: " + i.b.GetType().Name + "." + i.m + " couldn't be called.");
@@ -71,15 +71,11 @@ public static class Host
 public static class Time
 {
 	internal static double T, U;
-	internal static float dt = 1f / 30, udt = 1f / 30;
+	internal static float dt = 1f / 30;
 	public static float timeScale = 1;
 	public static int frameCount;
 	public static float time => (float)T;
-	public static float timeSinceLevelLoad => (float)T;
-	public static float unscaledTime => (float)U;
-	public static float realtimeSinceStartup => (float)U;
 	public static float deltaTime => dt;
-	public static float unscaledDeltaTime => udt;
 }
 
 public static class Input
@@ -88,19 +84,16 @@ public static class Input
 	internal static bool down, held, up;
 	internal static readonly HashSet<KeyCode> keys = new();
 	public static bool multiTouchEnabled = true;
-	public static int touchCount => 0;
 	public static Vector3 mousePosition => pos;
 	public static bool GetMouseButtonDown(int button) => button == 0 && down;
 	public static bool GetMouseButton(int button) => button == 0 && held;
 	public static bool GetMouseButtonUp(int button) => button == 0 && up;
 	public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-	public static bool GetKey(KeyCode key) => keys.Contains(key);
 }
 
 public class Collider2D : Behaviour
 {
 	public Vector2 offset;
-	public bool isTrigger;
 	internal bool Holds(Vector2 p)
 	{
 		var s = this is BoxCollider2D b && b.size != Vector2.zero ? b.size : ((RectTransform)transform).sizeDelta;

@@ -27,7 +27,6 @@ public class Texture2D : Texture
 	Texture2D Fill(byte v) { for (int i = 0; i < px.Length; i++) px[i] = (i & 3) == 3 ? (byte)255 : v; return this; }
 	public void ReadPixels(Rect source, int destX, int destY) => Fill(0);
 	public void Apply() { }
-	public Color GetPixel(int x, int y) { int i = (y * width + x) * 4; return new Color32(px[i], px[i + 1], px[i + 2], px[i + 3]); }
 	public byte[] EncodeToPNG()
 	{
 		using var s = new MemoryStream();
@@ -49,38 +48,29 @@ public class Texture2D : Texture
 public class Sprite : Object
 {
 	public Texture2D texture { get; private set; }
-	public Rect rect { get; private set; }
-	public Vector2 pivot { get; private set; }
-	public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new() { texture = texture, rect = rect, pivot = pivot, name = texture?.name };
+	public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new() { texture = texture, name = texture?.name };
 }
 
 public class SpriteRenderer : Behaviour
 {
 	public Sprite sprite;
 	public Color color = Color.white;
-	public int sortingOrder;
 }
 
 public class AudioClip : Object
 {
-	public int samples { get; private set; }
-	public int channels { get; private set; }
-	public int frequency { get; private set; }
-	public float length => frequency > 0 ? (float)samples / frequency : 0;
-	public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new() { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+	public float length { get; internal set; }
 }
 
 public class AudioSource : Behaviour
 {
 	public AudioClip clip;
-	public bool loop, mute;
-	public float volume = 1, pitch = 1;
+	public bool loop;
 	double start = -1;
 	public bool isPlaying => clip && start >= 0 && (loop || Time.U < start + clip.length);
 	public void Play() => start = Time.U;
 	public void Stop() => start = -1;
 	public void Pause() => start = -1;
-	public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
 }
 
 public class Animator : Behaviour

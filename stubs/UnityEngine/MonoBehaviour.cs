@@ -10,19 +10,12 @@ public class MonoBehaviour : Behaviour
 {
 	internal bool awake, on, started;
 	public Coroutine StartCoroutine(IEnumerator routine) => Co.Start(this, routine);
-	public void StopCoroutine(Coroutine routine) { if (routine != null) Co.Stop(routine); }
-	public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.cos.Where(c => c.e == routine).ToList()) Co.Stop(c); }
 	public void StopAllCoroutines() => Co.StopAll(this);
-	public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
-	public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Inv { b = this, m = methodName, t = Time.T + time, r = repeatRate });
-	public void CancelInvoke() => Host.invokes.RemoveAll(i => ReferenceEquals(i.b, this));
-	public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => ReferenceEquals(i.b, this) && i.m == methodName);
-	public bool IsInvoking() => Host.invokes.Exists(i => ReferenceEquals(i.b, this));
-	public bool IsInvoking(string methodName) => Host.invokes.Exists(i => ReferenceEquals(i.b, this) && i.m == methodName);
+	public void Invoke(string methodName, float time) => Host.invokes.Add(new Inv { b = this, m = methodName, t = Time.T + time });
 	public static void print(object message) => Debug.Log(message);
 }
 
-sealed class Inv { internal MonoBehaviour b; internal string m; internal double t; internal float r; }
+sealed class Inv { internal MonoBehaviour b; internal string m; internal double t; }
 
 public class YieldInstruction { }
 public sealed class WaitForSeconds : YieldInstruction { internal float s; public WaitForSeconds(float seconds) => s = seconds; }
@@ -33,24 +26,6 @@ public abstract class CustomYieldInstruction : IEnumerator
 	public object Current => null;
 	public bool MoveNext() => keepWaiting;
 	public void Reset() { }
-}
-public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-{
-	readonly double until;
-	public WaitForSecondsRealtime(float time) => until = Time.U + time;
-	public override bool keepWaiting => Time.U < until - 1e-6;
-}
-public sealed class WaitUntil : CustomYieldInstruction
-{
-	readonly Func<bool> f;
-	public WaitUntil(Func<bool> predicate) => f = predicate;
-	public override bool keepWaiting => !f();
-}
-public sealed class WaitWhile : CustomYieldInstruction
-{
-	readonly Func<bool> f;
-	public WaitWhile(Func<bool> predicate) => f = predicate;
-	public override bool keepWaiting => f();
 }
 
 public sealed class Coroutine : YieldInstruction

@@ -15,7 +15,6 @@ public class Object
 	string n;
 	internal bool dead;
 	public virtual string name { get => n; set => n = value; }
-	public int GetInstanceID() => id;
 	public override string ToString() => name + " (" + GetType().FullName + ")";
 	static bool Nul(Object o) => o is null || o.dead;
 	public static implicit operator bool(Object o) => !Nul(o);
@@ -28,10 +27,8 @@ public class Object
 	public static void Destroy(Object obj, float t = 0) { if (obj) Host.doomed.Add((obj, Time.T + t)); }
 	public static void DestroyImmediate(Object obj) => Life.Kill(obj);
 	public static void DontDestroyOnLoad(Object target) { }
-	public static Object[] FindObjectsOfType(Type t) => Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.Cast<Object>().Prepend(g)).Where(t.IsInstanceOfType).ToArray();
-	public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
+	public static Object FindObjectOfType(Type t) => Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.Cast<Object>().Prepend(g)).FirstOrDefault(t.IsInstanceOfType);
 	public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-	public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 	static T Clone<T>(T o, Transform parent, bool world, Vector3? pos, Quaternion rot) where T : Object
@@ -101,7 +98,6 @@ public class Component : Object
 	public Transform transform => gameObject.transform;
 	public override string name { get => gameObject.name; set => gameObject.name = value; }
 	public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-	public bool CompareTag(string t) => gameObject.tag == t;
 	public T GetComponent<T>() => gameObject.GetComponent<T>();
 	public Component GetComponent(Type t) => gameObject.GetComponent(t);
 	public T[] GetComponents<T>() => gameObject.GetComponents<T>();
@@ -118,5 +114,4 @@ public class Behaviour : Component
 {
 	internal bool en = true;
 	public bool enabled { get => en; set { if (en != value) { en = value; Life.Enabled(this); } } }
-	public bool isActiveAndEnabled => en && gameObject.activeInHierarchy;
 }

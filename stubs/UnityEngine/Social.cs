@@ -13,16 +13,6 @@ namespace UnityEngine.SocialPlatforms
 		string userName { get; }
 		string id { get; }
 	}
-	public enum TimeScope { Today, Week, AllTime }
-}
-
-namespace UnityEngine.SocialPlatforms.GameCenter
-{
-	public class GameCenterPlatform
-	{
-		public static void ShowLeaderboardUI(string leaderboardID, TimeScope timeScope) => Social.ShowLeaderboardUI();
-		public static void ShowDefaultAchievementCompletionBanner(bool value) { }
-	}
 }
 
 namespace UnityEngine

@@ -13,12 +13,8 @@ public class Transform : Component, IEnumerable
 	public Vector3 localPosition { get => lp; set => lp = value; }
 	public Vector3 position { get => par == null ? lp : par.position + lp; set => lp = par == null ? value : value - par.position; }
 	public Vector3 localScale { get => ls; set => ls = value; }
-	public Vector3 eulerAngles { get => e; set => e = value; }
-	public Vector3 localEulerAngles { get => e; set => e = value; }
 	public Quaternion rotation { get => Quaternion.Euler(e); set => e = value.e; }
-	public Quaternion localRotation { get => rotation; set => rotation = value; }
 	public Transform parent { get => par; set => SetParent(value); }
-	public Transform root => par == null ? this : par.root;
 	public int childCount => kids.Count;
 	public Transform GetChild(int index) => kids[index];
 	public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
@@ -36,7 +32,6 @@ public class Transform : Component, IEnumerable
 	public int GetSiblingIndex() => Sibs.IndexOf(this);
 	public void SetSiblingIndex(int index) { var l = Sibs; l.Remove(this); l.Insert(Math.Clamp(index, 0, l.Count), this); }
 	public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-	public void SetAsFirstSibling() => SetSiblingIndex(0);
 	public void SetParent(Transform p) => SetParent(p, true);
 	public void SetParent(Transform p, bool worldPositionStays)
 	{
@@ -55,5 +50,4 @@ public sealed class RectTransform : Transform
 	public Vector2 sizeDelta;
 	public Vector2 anchoredPosition { get => lp; set => lp = new Vector3(value.x, value.y, lp.z); }
 	public Vector3 anchoredPosition3D { get => lp; set => lp = value; }
-	public Rect rect => new(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
 }

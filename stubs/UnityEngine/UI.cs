@@ -7,19 +7,15 @@ namespace UnityEngine.UI;
 public class Graphic : MonoBehaviour
 {
 	public Color color = Color.white;
-	public bool raycastTarget = true;
 	public virtual Texture mainTexture => Texture2D.whiteTexture;
 }
 public class Text : Graphic
 {
 	public string text = "";
-	public int fontSize = 14;
 }
 public class Image : Graphic
 {
 	public Sprite sprite;
-	public float fillAmount = 1;
-	public bool preserveAspect;
 	public override Texture mainTexture => sprite ? sprite.texture : base.mainTexture;
 }
 public class RawImage : Graphic
@@ -31,8 +27,6 @@ public class RawImage : Graphic
 public class Selectable : MonoBehaviour
 {
 	public bool interactable = true;
-	public Graphic targetGraphic;
-	public bool IsInteractable() => interactable;
 }
 public class Button : Selectable
 {
@@ -58,9 +52,7 @@ public class Slider : Selectable
 public class ScrollRect : MonoBehaviour
 {
 	public RectTransform content;
-	public bool horizontal = true, vertical = true;
 	public Vector2 normalizedPosition;
-	public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition.x = value; }
 	public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
 }
 public class LayoutElement : MonoBehaviour { public bool ignoreLayout; }

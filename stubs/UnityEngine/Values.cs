@@ -13,7 +13,6 @@ public struct Vector2
 	public static Vector2 up => new(0, 1);
 	public static Vector2 down => new(0, -1);
 	public static Vector2 left => new(-1, 0);
-	public static Vector2 right => new(1, 0);
 	public float magnitude => MathF.Sqrt(x * x + y * y);
 	public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
@@ -40,13 +39,8 @@ public struct Vector3
 	public static Vector3 up => new(0, 1, 0);
 	public static Vector3 down => new(0, -1, 0);
 	public static Vector3 left => new(-1, 0, 0);
-	public static Vector3 right => new(1, 0, 0);
-	public static Vector3 forward => new(0, 0, 1);
 	public static Vector3 back => new(0, 0, -1);
 	public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-	public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-	public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-	public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
 	public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
@@ -66,7 +60,6 @@ public struct Quaternion
 	public float x, y, z, w;
 	internal Vector3 e;
 	public static Quaternion identity => new() { w = 1 };
-	public Vector3 eulerAngles => e;
 	public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 	public static Quaternion Euler(Vector3 v)
 	{
@@ -81,16 +74,10 @@ public struct Color
 	public float r, g, b, a;
 	public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 	public static Color white => new(1, 1, 1);
-	public static Color black => new(0, 0, 0);
 	public static Color clear => new(0, 0, 0, 0);
 	public static Color gray => new(.5f, .5f, .5f);
-	public static Color grey => gray;
 	public static Color red => new(1, 0, 0);
-	public static Color green => new(0, 1, 0);
-	public static Color blue => new(0, 0, 1);
-	public static Color yellow => new(1, .92f, .016f);
 	public static Color LerpUnclamped(Color x, Color y, float t) => new(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-	public static Color Lerp(Color x, Color y, float t) => LerpUnclamped(x, y, Mathf.Clamp01(t));
 	public static bool operator ==(Color x, Color y) => MathF.Abs(x.r - y.r) + MathF.Abs(x.g - y.g) + MathF.Abs(x.b - y.b) + MathF.Abs(x.a - y.a) < 1e-4f;
 	public static bool operator !=(Color x, Color y) => !(x == y);
 	public static implicit operator Color(Color32 c) => new(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
@@ -120,11 +107,7 @@ public static class Mathf
 {
 	public const float PI = MathF.PI;
 	public static float Floor(float f) => MathF.Floor(f);
-	public static int FloorToInt(float f) => (int)MathF.Floor(f);
-	public static float Ceil(float f) => MathF.Ceiling(f);
-	public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 	public static float Round(float f) => MathF.Round(f);
-	public static int RoundToInt(float f) => (int)MathF.Round(f);
 	public static float Abs(float f) => MathF.Abs(f);
 	public static int Abs(int i) => Math.Abs(i);
 	public static float Min(float a, float b) => MathF.Min(a, b);
@@ -134,13 +117,8 @@ public static class Mathf
 	public static float Clamp(float v, float a, float b) => v < a ? a : v > b ? b : v;
 	public static int Clamp(int v, int a, int b) => v < a ? a : v > b ? b : v;
 	public static float Clamp01(float v) => Clamp(v, 0, 1);
-	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float Sin(float f) => MathF.Sin(f);
 	public static float Cos(float f) => MathF.Cos(f);
-	public static float Sqrt(float f) => MathF.Sqrt(f);
-	public static float Pow(float f, float p) => MathF.Pow(f, p);
-	public static float Sign(float f) => f >= 0 ? 1 : -1;
-	public static bool Approximately(float a, float b) => MathF.Abs(a - b) < 1e-5f;
 }
 
 public static class Random
@@ -150,14 +128,11 @@ public static class Random
 	public static int Range(int min, int max) => max <= min ? min : r.Next(min, max);
 	public static float Range(float min, float max) => min + (float)r.NextDouble() * (max - min);
 	public static float value => (float)r.NextDouble();
-	public static Vector2 insideUnitCircle { get { Vector2 v; do v = new(Range(-1f, 1), Range(-1f, 1)); while (v.magnitude > 1); return v; } }
-	public static Vector3 insideUnitSphere { get { Vector3 v; do v = new(Range(-1f, 1), Range(-1f, 1), Range(-1f, 1)); while (v.magnitude > 1); return v; } }
 }
 
 public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319 }
 public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
 public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
@@ -171,7 +146,6 @@ public class RequireComponent : Attribute { public RequireComponent(Type type) {
 public static class Screen
 {
 	public static int width = 720, height = 1280;
-	public static float dpi = 320;
 }
 
 public static class Application
@@ -179,7 +153,6 @@ public static class Application
 	public static RuntimePlatform platform;
 	public static bool isEditor, isPlaying = true, isMobilePlatform = true;
 	public static string identifier = "com.emoji.game", productName = "Emoji Puzzle", version = "1.0", companyName = "Northwind Games";
-	public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 	public static string persistentDataPath { get; private set; }
 	static Application() => Init();
 	internal static void Init()
@@ -201,7 +174,6 @@ public static class SystemInfo
 public static class Debug
 {
 	public static void Log(object message) => Host.Log(message?.ToString() ?? "Null");
-	public static void LogWarning(object message) => Host.Log("Warning: " + message);
 	public static void LogError(object message) => Host.Log("Error: " + message);
 	public static void LogException(Exception e) => Host.Log("Exception: " + e);
 }

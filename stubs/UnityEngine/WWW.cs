@@ -36,7 +36,6 @@ public class WWW : CustomYieldInstruction, IDisposable
 			d = true;
 		});
 	}
-	public bool isDone => d;
 	public float progress => d ? 1 : 0;
 	public string error => d ? err : null;
 	public byte[] bytes => d && b != null ? b : Array.Empty<byte>();
@@ -46,7 +45,6 @@ public class WWW : CustomYieldInstruction, IDisposable
 	public override bool keepWaiting => !d;
 	public void Dispose() { }
 	public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-	public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
 }
 
 public class WWWForm
