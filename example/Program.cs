@@ -3,12 +3,14 @@ using System.Text;
 using UnityEngine;
 
 // The start: builds the main scene and plays it from typed commands on stdin, one a line;
-// with --level N it shows the level preview tool's layout of that level instead.
+// --ios makes the host an iPhone; with --level N it shows the level preview tool's layout of that level instead.
 public static class Program
 {
     public static void Main(string[] args)
     {
         Host.Reset();
+        if (Array.IndexOf(args, "--ios") >= 0)
+            Application.platform = RuntimePlatform.IPhonePlayer;
         int i = Array.IndexOf(args, "--level");
         if (i >= 0)
         {

@@ -38,18 +38,22 @@ public class AdsManager : MonoBehaviour
 
     public void enableBannerAds()
     {
-        if (!Global.noAds)
-            Advertisement.Banner.Show(bannerPlacement);
+        if (Global.noAds)
+            return;
+        Advertisement.Banner.Show(bannerPlacement);
+        closeButton.SetActive(true);
     }
 
     public void disableBannerAds()
     {
         Advertisement.Banner.Hide();
+        closeButton.SetActive(false);
     }
 
     public void DestroyBanner()
     {
         Advertisement.Banner.Hide(true);
+        closeButton.SetActive(false);
     }
 
     /// <summary>

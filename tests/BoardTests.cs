@@ -111,7 +111,7 @@ public class BoardTests : BoardScene
         Assert.True(G.answerBlocks[0].item.isHint);
         Assert.Equal(pizza, E("pizza"));
         Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
-        Assert.Equal("0", Text("GameCoins"));
+        Assert.Equal("0", Text("CoinText"));
         Assert.Contains("PlayFab coins -10", log);
     }
 

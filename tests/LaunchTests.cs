@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -27,5 +29,19 @@ public class LaunchTests : SceneTest
         Assert.Equal(20 + gift, PlayerPrefs.GetInt("Coins"));
         Assert.Contains("PlayFab coins +" + gift, log);
         Assert.Null(Find("BigImagePanel"));
+    }
+
+    [Fact]
+    public void StartAsIPhoneShowsAppStoreBadgeAndRestoreAnswersUnpaid()
+    {
+        var (input, output) = (Console.In, Console.Out);
+        var shown = new StringWriter();
+        Console.SetIn(new StringReader("click SettingsButton\nclick RestoreButton\nscreen\n"));
+        Console.SetOut(shown);
+        try { Program.Main(new[] { "--ios" }); }
+        finally { Console.SetIn(input); Console.SetOut(output); }
+        Assert.Contains("AppStoreBadge", shown.ToString());
+        Assert.DoesNotContain("GooglePlayBadge", shown.ToString());
+        Assert.Contains("RestoreTitle \"Restore Failed\"", shown.ToString());
     }
 }

@@ -1,21 +1,11 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // Stage menu, game over, next level and the progress they save.
 public class ProgressTests : BoardScene
 {
-    static void Relaunch()
-    {
-        Host.Reset();
-        typeof(Global).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        Global.LoadData();
-        MainScene.Build();
-        Do("wait 0.5", "click SpinClose");
-    }
-
     static string Win(int level, int stage, params string[] answer)
     {
         Open(level, stage);

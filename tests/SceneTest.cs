@@ -24,6 +24,13 @@ public abstract class SceneTest
         Android.LocalNotifications.LocalNotification.Clear();
         RuntimeHelpers.RunClassConstructor(typeof(Global).TypeHandle);
         PlayerPrefs.DeleteAll();
+        Relaunch();
+    }
+
+    // A new launch on the same profile.
+    protected static void Relaunch()
+    {
+        Host.Reset();
         typeof(Global).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Global.LoadData();
         MainScene.Build();

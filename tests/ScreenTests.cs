@@ -36,7 +36,6 @@ public class ScreenTests : SceneTest
             PlayerPrefs.SetInt("TotalSpinsLeft", spins);
             Host.Reset();
             MainScene.Build();
-            Find("SpinPanel").SetActive(false);
             Do("wait 0.5");
             Assert.Equal(spins == 2, On("SpinPanel"));
         }
@@ -71,14 +70,21 @@ public class ScreenTests : SceneTest
     }
 
     [Fact]
-    public void SpinWheelSpinsEveryReelLocksThreeSecondsAndSettlesOnCells()
+    public void SpinWheelUsesTheDaysTwoSpinsLocksThreeSecondsAndSettlesOnCells()
     {
         var cells = Host.Objects.Select(g => g.GetComponent<StateElement>()).Where(c => c).ToArray();
         Do("click SpinWheelButton");
         Assert.All(cells, c => Assert.Equal(c.speed, c._speed));
+        Assert.Equal("x 1", Text("SpinCount"));
         Assert.Contains("not interactable", Do("wait 2.8", "click SpinWheelButton"));
         Assert.DoesNotContain("not interactable", Do("wait 0.3", "click SpinWheelButton", "wait 7"));
         Assert.All(cells, c => Assert.True(c._speed == 0 && (c.transform.localPosition.y + 80) % 160 == 0));
+        Assert.Equal("23:59", Text("SpinCount"));
+        Assert.Equal("notavailable", C<Image>("SpinButton").sprite.name);
+        Do("click SpinWheelButton");
+        Assert.All(cells, c => Assert.Equal(0, c._speed));
+        Relaunch();
+        Assert.False(On("SpinPanel"));
     }
 
     [Fact]
