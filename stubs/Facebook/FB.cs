@@ -14,10 +14,10 @@ namespace Facebook.Unity
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
     public enum HttpMethod { GET, POST, DELETE }
 
-    public interface IResult { string Error { get; } IDictionary<string, object> ResultDictionary { get; } string RawResult { get; } bool Cancelled { get; } }
+    public interface IResult { string Error { get; } IDictionary<string, object> ResultDictionary { get; } string RawResult { get; } }
     public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
     public interface IGraphResult : IResult { Texture2D Texture { get; } }
-    public interface IAppRequestResult : IResult { string RequestID { get; } IEnumerable<string> To { get; } }
+    public interface IAppRequestResult : IResult { }
     public interface IPayResult : IResult { }
 
     class Result : ILoginResult, IGraphResult, IAppRequestResult, IPayResult
@@ -25,11 +25,8 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
         public string RawResult { get; set; }
-        public bool Cancelled { get; set; }
         public AccessToken AccessToken { get; set; }
         public Texture2D Texture { get; set; }
-        public string RequestID { get; set; }
-        public IEnumerable<string> To { get; set; }
 
         public Result(JToken raw)
         {
@@ -54,7 +51,6 @@ namespace Facebook.Unity
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; set; }
-        public string TokenString { get; set; }
         public string UserId { get; set; }
         public IEnumerable<string> Permissions { get; set; }
     }
@@ -81,9 +77,9 @@ namespace Facebook.Unity
         static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             var old = AccessToken.CurrentAccessToken?.Permissions ?? new string[0];
-            var t = AccessToken.CurrentAccessToken = new AccessToken { TokenString = "local-token", UserId = "10000", Permissions = old.Union(permissions ?? new string[0]).ToList() };
+            var t = AccessToken.CurrentAccessToken = new AccessToken { UserId = "10000", Permissions = old.Union(permissions ?? new string[0]).ToList() };
             Host.Log("Facebook: logged in as " + t.UserId + " with " + string.Join(",", t.Permissions));
-            callback?.Invoke(new Result(JObject.FromObject(new { access_token = t.TokenString, user_id = t.UserId, granted_permissions = t.Permissions })) { AccessToken = t });
+            callback?.Invoke(new Result(JObject.FromObject(new { user_id = t.UserId, granted_permissions = t.Permissions })) { AccessToken = t });
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
@@ -112,7 +108,7 @@ namespace Facebook.Unity
             var list = (to ?? new string[0]).ToList();
             string id = "request" + (++ids);
             Host.Log("Facebook: app request '" + message + "' to " + string.Join(",", list) + " -> " + id);
-            callback?.Invoke(new Result(JObject.FromObject(new { request = id, to = list })) { RequestID = id, To = list });
+            callback?.Invoke(new Result(JObject.FromObject(new { request = id, to = list })));
         }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)

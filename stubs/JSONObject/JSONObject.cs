@@ -16,7 +16,6 @@ public class JSONObject
 
     public int Count => token is JContainer c ? c.Count : 0;
     public List<string> keys => (token as JObject)?.Properties().Select(p => p.Name).ToList();
-    public string str => token.Type == JTokenType.String ? (string)token : null;
     public JSONObject this[string name] => token is JObject o && o.ContainsKey(name) ? new JSONObject(o[name]) : null;
     public override string ToString() => token.ToString(Newtonsoft.Json.Formatting.None);
 }

@@ -58,10 +58,10 @@ namespace PlayFab
             var items = new List<ItemInstance>();
             foreach (var i in o.Items)
                 for (int n = 0; n < Math.Max(1, i.Quantity); n++)
-                    items.Add(new ItemInstance { ItemId = i.ItemId, DisplayName = i.ItemId, ItemInstanceId = "item" + (++ids), RemainingUses = i.ItemId.Contains("coin") ? 1 : (int?)null, PurchaseDate = DateTime.UtcNow });
+                    items.Add(new ItemInstance { ItemId = i.ItemId, DisplayName = i.ItemId, ItemInstanceId = "item" + (++ids), RemainingUses = i.ItemId.Contains("coin") ? 1 : (int?)null });
             inventory.AddRange(items);
             UnityEngine.Host.Log("PlayFab: order " + request.OrderId + " grants " + string.Join(",", items.Select(i => i.ItemId)));
-            onSuccess?.Invoke(new ConfirmPurchaseResult { OrderId = request.OrderId, Items = items, PurchaseDate = DateTime.UtcNow });
+            onSuccess?.Invoke(new ConfirmPurchaseResult { OrderId = request.OrderId, Items = items });
         }
 
         public static void GetUserInventory(GetUserInventoryRequest request, Action<GetUserInventoryResult> onSuccess, Action<PlayFabError> onError, object customData = null)
@@ -79,8 +79,7 @@ namespace PlayFab
         public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> onSuccess, Action<PlayFabError> onError, object customData = null)
         {
             if (request.Data != null) foreach (var kv in request.Data) data[kv.Key] = kv.Value;
-            if (request.KeysToRemove != null) foreach (var k in request.KeysToRemove) data.Remove(k);
-            onSuccess?.Invoke(new UpdateUserDataResult { DataVersion = (uint)++ids });
+            onSuccess?.Invoke(new UpdateUserDataResult());
         }
 
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> onSuccess, Action<PlayFabError> onError, object customData = null)
@@ -96,7 +95,7 @@ namespace PlayFab
         {
             currency.TryGetValue(vc, out int b);
             currency[vc] = b + change;
-            return new ModifyUserVirtualCurrencyResult { VirtualCurrency = vc, BalanceChange = change, Balance = b + change };
+            return new ModifyUserVirtualCurrencyResult();
         }
     }
 }
@@ -110,18 +109,18 @@ namespace PlayFab.ClientModels
     public class PayForPurchaseRequest { public string OrderId, Currency, ProviderName, ProviderTransactionId; }
     public class PayForPurchaseResult { public string OrderId, Status, ProviderTransactionId; }
     public class ConfirmPurchaseRequest { public string OrderId; }
-    public class ConfirmPurchaseResult { public string OrderId; public List<ItemInstance> Items; public DateTime PurchaseDate; }
-    public class ItemInstance { public string ItemId, ItemInstanceId, DisplayName; public int? RemainingUses; public DateTime? PurchaseDate; }
+    public class ConfirmPurchaseResult { public string OrderId; public List<ItemInstance> Items; }
+    public class ItemInstance { public string ItemId, ItemInstanceId, DisplayName; public int? RemainingUses; }
     public class ConsumeItemRequest { public string ItemInstanceId; public int ConsumeCount; }
     public class ConsumeItemResult { public string ItemInstanceId; public int RemainingUses; }
     public class GetUserInventoryRequest { }
     public class GetUserInventoryResult { public List<ItemInstance> Inventory; public Dictionary<string, int> VirtualCurrency; }
-    public class UpdateUserDataRequest { public Dictionary<string, string> Data; public List<string> KeysToRemove; }
-    public class UpdateUserDataResult { public uint DataVersion; }
+    public class UpdateUserDataRequest { public Dictionary<string, string> Data; }
+    public class UpdateUserDataResult { }
     public class GetUserDataRequest { public List<string> Keys; }
     public class UserDataRecord { public string Value; }
     public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; }
     public class AddUserVirtualCurrencyRequest { public string VirtualCurrency; public int Amount; }
     public class SubtractUserVirtualCurrencyRequest { public string VirtualCurrency; public int Amount; }
-    public class ModifyUserVirtualCurrencyResult { public string VirtualCurrency; public int Balance, BalanceChange; }
+    public class ModifyUserVirtualCurrencyResult { }
 }

@@ -53,12 +53,12 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type) => AddProduct(id, type, null);
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition { id = id, storeSpecificId = id, type = type });
+            products.Add(new ProductDefinition { id = id, type = type });
             return this;
         }
     }
 
-    public class ProductDefinition { public string id, storeSpecificId; public ProductType type; }
+    public class ProductDefinition { public string id; public ProductType type; }
 
     public class ProductMetadata
     {
@@ -94,7 +94,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreListener
@@ -147,7 +146,6 @@ namespace UnityEngine.Purchasing
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
 
-            public void ConfirmPendingPurchase(Product product) { }
             public T GetExtension<T>() where T : IStoreExtension => (T)(object)this;
             public void RestoreTransactions(Action<bool> callback)
             {

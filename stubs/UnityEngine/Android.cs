@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 namespace UnityEngine;
 
-public class AndroidJavaObject : IDisposable
+public class AndroidJavaObject
 {
 	public static readonly List<string> Calls = new();
 	public readonly string className;
@@ -26,8 +26,6 @@ public class AndroidJavaObject : IDisposable
 		if (methodName.StartsWith("set") && args.Length == 1) { fields[methodName[3..].ToLower()] = args[0]; return As<T>(this); }
 		return As<T>(fields.GetValueOrDefault(methodName.StartsWith("get") ? methodName[3..].ToLower() : methodName));
 	}
-	public T Get<T>(string fieldName) => As<T>(fields.GetValueOrDefault(fieldName));
-	public void Set<T>(string fieldName, T value) => fields[fieldName] = value;
 	public T GetStatic<T>(string fieldName)
 	{
 		Note(className + "." + fieldName, Array.Empty<object>());
@@ -36,7 +34,6 @@ public class AndroidJavaObject : IDisposable
 			: fieldName.StartsWith("EXTRA_") ? "android.intent.extra." + fieldName[6..]
 			: fields.GetValueOrDefault(fieldName));
 	}
-	public void SetStatic<T>(string fieldName, T value) => fields[fieldName] = value;
 	public void CallStatic(string methodName, params object[] args) => CallStatic<object>(methodName, args);
 	public T CallStatic<T>(string methodName, params object[] args)
 	{
@@ -52,7 +49,6 @@ public class AndroidJavaObject : IDisposable
 	public override string ToString() => className == "android.content.Intent"
 		? "Intent { " + string.Join(", ", fields.Concat(extras).Select(f => f.Key + "=" + f.Value)) + " }"
 		: fields.TryGetValue("value", out var v) ? v + "" : className;
-	public void Dispose() { }
 }
 
 public class AndroidJavaClass : AndroidJavaObject

@@ -10,7 +10,6 @@ public sealed class GameObject : Object
 	internal readonly RectTransform rt;
 	internal bool self = true, prefab;
 	public string tag = "Untagged";
-	public int layer;
 	public GameObject(string name = "New Game Object", params Type[] components)
 	{
 		this.name = name;
@@ -44,7 +43,6 @@ public sealed class GameObject : Object
 	}
 	public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
 	public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
-	public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 	public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive); return l.ToArray(); }
 	void Collect<T>(List<T> l, bool all)
@@ -52,11 +50,6 @@ public sealed class GameObject : Object
 		if (!all && !Chain) return;
 		l.AddRange(comps.OfType<T>());
 		foreach (var k in rt.kids) k.gameObject.Collect(l, all);
-	}
-	public T GetComponentInParent<T>()
-	{
-		for (var t = rt as Transform; t != null; t = t.par) if (t.gameObject.GetComponent<T>() is T c) return c;
-		return default;
 	}
 
 	public static GameObject Find(string name)

@@ -17,11 +17,10 @@ public class Texture2D : Texture
 	internal byte[] px;
 	static Texture2D white;
 	public static Texture2D whiteTexture => white ??= new Texture2D(4, 4) { name = "UnityWhite" }.Fill(255);
-	public TextureFormat format { get; }
 	public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
 	public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 	{
-		this.width = width; this.height = height; format = textureFormat;
+		this.width = width; this.height = height;
 		px = new byte[width * height * 4];
 	}
 	Texture2D Fill(byte v) { for (int i = 0; i < px.Length; i++) px[i] = (i & 3) == 3 ? (byte)255 : v; return this; }

@@ -49,7 +49,7 @@ public class Object
 		g.name = src.name + "(Clone)";
 		var tr = g.rt;
 		if (parent != null) tr.Move(parent);
-		if (pos is Vector3 p) { tr.position = p; tr.rotation = rot; }
+		if (pos is Vector3 p) { tr.position = p; tr.e = rot.e; }
 		else if (parent == null || world) tr.position = src.transform.position;
 		Life.Activate(g);
 		return (T)(o is GameObject ? g : map[o]);
@@ -57,7 +57,7 @@ public class Object
 
 	static GameObject Copy(GameObject s, Transform p, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
 	{
-		var g = new GameObject(s.name) { tag = s.tag, layer = s.layer, self = s.self };
+		var g = new GameObject(s.name) { tag = s.tag, self = s.self };
 		RectTransform t = g.rt, st = s.rt;
 		if (p != null) t.Move(p);
 		t.lp = st.lp; t.ls = st.ls; t.e = st.e; t.sizeDelta = st.sizeDelta;
@@ -100,10 +100,7 @@ public class Component : Object
 	public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 	public T GetComponent<T>() => gameObject.GetComponent<T>();
 	public Component GetComponent(Type t) => gameObject.GetComponent(t);
-	public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 	public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-	public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-	public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 	public void SendMessage(string methodName, object value = null, SendMessageOptions options = 0) => gameObject.SendMessage(methodName, value, options);
 	public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, null, options);
 	public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = 0) => gameObject.BroadcastMessage(methodName, parameter, options);

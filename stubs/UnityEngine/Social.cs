@@ -10,8 +10,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
 	}
 }
 
@@ -22,8 +20,6 @@ namespace UnityEngine
 		class User : ILocalUser
 		{
 			public bool authenticated { get; set; }
-			public string userName => "Player";
-			public string id => "G:1";
 			public void Authenticate(Action<bool> callback) { authenticated = true; Host.Log("Game Center: signed in as Player"); callback?.Invoke(true); }
 		}
 		public static ILocalUser localUser { get; private set; } = new User();

@@ -1,10 +1,9 @@
 // Stand-in for Unity's engine (UnityEngine): the transform hierarchy in screen pixels.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 namespace UnityEngine;
 
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
 	internal Transform par;
 	internal readonly List<Transform> kids = new();
@@ -13,14 +12,11 @@ public class Transform : Component, IEnumerable
 	public Vector3 localPosition { get => lp; set => lp = value; }
 	public Vector3 position { get => par == null ? lp : par.position + lp; set => lp = par == null ? value : value - par.position; }
 	public Vector3 localScale { get => ls; set => ls = value; }
-	public Quaternion rotation { get => Quaternion.Euler(e); set => e = value.e; }
 	public Transform parent { get => par; set => SetParent(value); }
 	public int childCount => kids.Count;
 	public Transform GetChild(int index) => kids[index];
-	public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 	public void Translate(Vector3 v) => lp += v;
 	public void Translate(float x, float y, float z) => lp += new Vector3(x, y, z);
-	public void Rotate(Vector3 v) => e += v;
 	public void Rotate(float x, float y, float z) => e += new Vector3(x, y, z);
 	public Transform Find(string name)
 	{

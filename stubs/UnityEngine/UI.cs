@@ -41,14 +41,7 @@ public class Toggle : Selectable
 	public void SetIsOnWithoutNotify(bool value) => v = value;
 	public class ToggleEvent : UnityEvent<bool> { }
 }
-public class Slider : Selectable
-{
-	float v;
-	public float minValue, maxValue = 1;
-	public SliderEvent onValueChanged = new();
-	public float value { get => v; set { value = Mathf.Clamp(value, minValue, maxValue); if (v != value) { v = value; onValueChanged.Invoke(v); } } }
-	public class SliderEvent : UnityEvent<float> { }
-}
+public class Slider : Selectable { }
 public class ScrollRect : MonoBehaviour
 {
 	public RectTransform content;

@@ -9,17 +9,9 @@ public struct Vector2
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
 	public static Vector2 zero => default;
-	public static Vector2 one => new(1, 1);
-	public static Vector2 up => new(0, 1);
-	public static Vector2 down => new(0, -1);
-	public static Vector2 left => new(-1, 0);
 	public float magnitude => MathF.Sqrt(x * x + y * y);
 	public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-	public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
-	public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-	public static Vector2 operator *(float d, Vector2 a) => a * d;
-	public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
 	public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
 	public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 	public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
@@ -38,15 +30,10 @@ public struct Vector3
 	public static Vector3 one => new(1, 1, 1);
 	public static Vector3 up => new(0, 1, 0);
 	public static Vector3 down => new(0, -1, 0);
-	public static Vector3 left => new(-1, 0, 0);
-	public static Vector3 back => new(0, 0, -1);
 	public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-	public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
 	public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
-	public static Vector3 operator *(float d, Vector3 a) => a * d;
-	public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
 	public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
 	public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 	public override bool Equals(object o) => o is Vector3 v && this == v;
@@ -57,15 +44,8 @@ public struct Vector3
 [Serializable]
 public struct Quaternion
 {
-	public float x, y, z, w;
 	internal Vector3 e;
-	public static Quaternion identity => new() { w = 1 };
-	public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
-	public static Quaternion Euler(Vector3 v)
-	{
-		float r = MathF.PI / 360, cx = MathF.Cos(v.x * r), sx = MathF.Sin(v.x * r), cy = MathF.Cos(v.y * r), sy = MathF.Sin(v.y * r), cz = MathF.Cos(v.z * r), sz = MathF.Sin(v.z * r);
-		return new() { w = cx * cy * cz + sx * sy * sz, x = sx * cy * cz + cx * sy * sz, y = cx * sy * cz - sx * cy * sz, z = cx * cy * sz - sx * sy * cz, e = v };
-	}
+	public static Quaternion identity => default;
 }
 
 [Serializable]
@@ -91,7 +71,7 @@ public struct Color32
 {
 	public byte r, g, b, a;
 	public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	static byte B(float f) => (byte)MathF.Round(Mathf.Clamp01(f) * 255);
+	static byte B(float f) => (byte)MathF.Round(Math.Clamp(f, 0, 1) * 255);
 	public static implicit operator Color32(Color c) => new(B(c.r), B(c.g), B(c.b), B(c.a));
 }
 
@@ -100,25 +80,11 @@ public struct Rect
 {
 	public float x, y, width, height;
 	public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-	public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 }
 
 public static class Mathf
 {
-	public const float PI = MathF.PI;
 	public static float Floor(float f) => MathF.Floor(f);
-	public static float Round(float f) => MathF.Round(f);
-	public static float Abs(float f) => MathF.Abs(f);
-	public static int Abs(int i) => Math.Abs(i);
-	public static float Min(float a, float b) => MathF.Min(a, b);
-	public static float Max(float a, float b) => MathF.Max(a, b);
-	public static int Min(int a, int b) => Math.Min(a, b);
-	public static int Max(int a, int b) => Math.Max(a, b);
-	public static float Clamp(float v, float a, float b) => v < a ? a : v > b ? b : v;
-	public static int Clamp(int v, int a, int b) => v < a ? a : v > b ? b : v;
-	public static float Clamp01(float v) => Clamp(v, 0, 1);
-	public static float Sin(float f) => MathF.Sin(f);
-	public static float Cos(float f) => MathF.Cos(f);
 }
 
 public static class Random
@@ -127,7 +93,6 @@ public static class Random
 	public static void InitState(int seed) => r = new(seed);
 	public static int Range(int min, int max) => max <= min ? min : r.Next(min, max);
 	public static float Range(float min, float max) => min + (float)r.NextDouble() * (max - min);
-	public static float value => (float)r.NextDouble();
 }
 
 public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319 }
@@ -135,13 +100,9 @@ public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, W
 public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 public class HideInInspector : Attribute { }
 public class SerializeField : Attribute { }
 public class ExecuteInEditMode : Attribute { }
-public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
 public static class Screen
 {
@@ -151,8 +112,8 @@ public static class Screen
 public static class Application
 {
 	public static RuntimePlatform platform;
-	public static bool isEditor, isPlaying = true, isMobilePlatform = true;
-	public static string identifier = "com.emoji.game", productName = "Emoji Puzzle", version = "1.0", companyName = "Northwind Games";
+	public static bool isEditor;
+	public static string identifier = "com.emoji.game", productName = "Emoji Puzzle", version = "1.0";
 	public static string persistentDataPath { get; private set; }
 	static Application() => Init();
 	internal static void Init()
@@ -168,7 +129,7 @@ public static class Application
 
 public static class SystemInfo
 {
-	public static string deviceUniqueIdentifier = "emoji-device-0001", deviceModel = "Android phone", operatingSystem = "Android OS 10";
+	public static string deviceUniqueIdentifier = "emoji-device-0001";
 }
 
 public static class Debug
