@@ -42,5 +42,7 @@ public abstract class SceneTest
 
     protected static GameObject Find(string name) => Host.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
+    protected static bool On(string name) => Find(name) != null;
+
     protected static string Text(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
 }

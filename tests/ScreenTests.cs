@@ -10,7 +10,6 @@ public class ScreenTests : SceneTest
     public ScreenTests() => Global.lastDate = DateTime.Now.AddHours(12);
 
     static T C<T>(string n) => Host.Objects.First(g => g.name == n).GetComponent<T>();
-    static bool On(string n) => Find(n) != null;
     static void SpinAt(TimeSpan t) => PlayerPrefs.SetString("spinTime", DateTime.Now.Add(t).ToBinary().ToString());
 
     [Fact]

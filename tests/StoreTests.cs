@@ -12,8 +12,6 @@ public abstract class MenuTest : SceneTest
 {
     protected MenuTest() { Global.lastDate = DateTime.Now.AddHours(12); Do("click SpinClose"); }
 
-    protected static bool On(string n) => Find(n) != null;
-
     protected static bool Usable(string n) => Find(n).GetComponent<Button>().interactable;
 
     protected static int ServerCoins()
