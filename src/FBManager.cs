@@ -639,6 +639,7 @@ public class FBManager : MonoBehaviour
     {
         yield return new WaitForEndOfFrame ();
 
+        Destroy (screenShot);
              screenShot = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, false);
         screenShot.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
         screenShot.Apply ();

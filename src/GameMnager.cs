@@ -545,13 +545,14 @@ public class GameMnager : MonoBehaviour {
         // Hint activation calculation
         System.TimeSpan _idletime = System.DateTime.Now.Subtract(lastClickTime).Duration();
         idletime = _idletime;
-        if (idletime.Seconds > 20)
+        if (idletime.TotalSeconds > 20)
         {
             Debug.Log("Yeaaa");
             AnimateHint();
         }
 		if (Input.GetMouseButtonDown (0) && allButtonsintaractable) 
 	    {
+				lastClickTime = System.DateTime.Now;
 				RaycastHit2D hit = Physics2D.Raycast (Input.mousePosition, Vector2.zero);
 				if (hit.collider != null) 
 				  {

@@ -30,6 +30,7 @@ public class NativeShare : MonoBehaviour {
         screenShot.Apply();
 		loadingObject.SetActive (true);
         byte[] dataToSave = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         string destination = Application.persistentDataPath + "/" + ScreenshotName;
         File.WriteAllBytes(destination, dataToSave);
 		loadingObject.SetActive (false);

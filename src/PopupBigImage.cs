@@ -70,7 +70,7 @@ public class PopupBigImage : MonoBehaviour
         popupText.text = topText;
         bottomText.text = bottomStr;
         coinsStart = Global.coins;
-        coinsIncreament = coins / coinNum;
+        coinsIncreament = Mathf.Max(1, coins / coinNum);
         coinsToAnim = coins;
 
         popupText.GetComponent<RectTransform>().sizeDelta = new Vector2(595, textHeight);
@@ -109,6 +109,8 @@ public class PopupBigImage : MonoBehaviour
         yesButton.onClick.AddListener(yesAction);
         yesButton.onClick.AddListener(ClosePanel);
         popupBgImage.color = bgColor;
+        coinsToAnim = 0;
+        animationStarted = false;
         if (closeEnable)
         {
             closeButton.gameObject.SetActive(true);
@@ -137,6 +139,8 @@ public class PopupBigImage : MonoBehaviour
         noButton.onClick.RemoveAllListeners();
         noButton.onClick.AddListener(noAction);
         noButton.onClick.AddListener(ClosePanel);
+        coinsToAnim = 0;
+        animationStarted = false;
 
         if (closeEnable)
         {

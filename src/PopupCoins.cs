@@ -57,7 +57,7 @@ public class PopupCoins : MonoBehaviour
         popupText.text = topText;
         iconText.text = string.Empty + coins;
         coinsStart = Global.coins - coins;
-        coinsIncreament = coins / coinNum;
+        coinsIncreament = Mathf.Max(1, coins / coinNum);
         popupText.GetComponent<RectTransform>().sizeDelta = new Vector2(595, textHeight);
         yesText.text = yesLabel;
         yesButton.onClick.RemoveAllListeners();

@@ -19,6 +19,7 @@ public class PopupText : MonoBehaviour
     
     public void SetPopup(string text, float time)
     {
+        StopAllCoroutines();
         popup.SetActive(true);
         popupText.text = text;
         StartCoroutine(ClosePopup(time));

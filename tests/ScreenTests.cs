@@ -72,10 +72,14 @@ public class ScreenTests : SceneTest
     public void SpinWheelUsesTheDaysTwoSpinsLocksThreeSecondsAndSettlesOnCells()
     {
         var cells = Host.Objects.Select(g => g.GetComponent<StateElement>()).Where(c => c).ToArray();
+        var slow = (RectTransform)cells[0].transform;
+        cells[0].speed = 10;
+        slow.anchoredPosition3D = new Vector3(0, -230, 0);
         Do("click SpinWheelButton");
-        Assert.All(cells, c => Assert.Equal(c.speed, c._speed));
+        Assert.All(cells.Skip(1), c => Assert.Equal(c.speed, c._speed));
         Assert.Equal("x 1", Text("SpinCount"));
         Assert.Contains("not interactable", Do("wait 2.8", "click SpinWheelButton"));
+        Assert.Equal(-240, slow.anchoredPosition3D.y);
         Assert.DoesNotContain("not interactable", Do("wait 0.3", "click SpinWheelButton", "wait 7"));
         Assert.All(cells, c => Assert.True(c._speed == 0 && (c.transform.localPosition.y + 80) % 160 == 0));
         Assert.Equal("23:59", Text("SpinCount"));
@@ -136,6 +140,13 @@ public class ScreenTests : SceneTest
         Assert.Equal(40, Global.coins);
         Assert.False(GameMnager.instance.isPaused || On("BigImagePanel") || On("Header"));
         Assert.Equal("40", Header.instace.coinText.text);
+        PopupBigImage.instance.setPopUp("Alert", "Sure?", null, "", () => { }, () => { });
+        Do("click BigImageNo", "wait 2");
+        Assert.False(On("BigImagePanel"));
+        PopupBigImage.instance.setPopUpOk("Congratulations!", "Gift", "3 Coins", 3, 5, () => Global.AdCoinsOnyesAction(3));
+        Do("click BigImageYes", "wait 3");
+        Assert.False(On("BigImagePanel"));
+        Assert.Equal("43", Header.instace.coinText.text);
     }
 
     [Fact]

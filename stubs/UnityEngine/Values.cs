@@ -85,6 +85,8 @@ public struct Rect
 public static class Mathf
 {
 	public static float Floor(float f) => MathF.Floor(f);
+	public static float Round(float f) => MathF.Round(f);
+	public static int Max(int a, int b) => Math.Max(a, b);
 }
 
 public static class Random

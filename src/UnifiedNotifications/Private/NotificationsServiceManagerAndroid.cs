@@ -21,6 +21,9 @@ namespace UnifiedNotifications.Private
             var data = new global::Android.LocalNotifications.NotificationData(notification.title, notification.message);
             data.SetUseSound(notification.useSound);
             data.SetCustomSoundName(notification.customSoundName);
+            // "app_icon" and a clear colour, unless an Android extension below sets its own.
+            data.SetLargeIconResource("app_icon");
+            data.SetColor(UnityEngine.Color.clear);
 
             {
             	// Passes false so that scheduling reads the extension without adding an empty one
@@ -51,7 +54,7 @@ namespace UnifiedNotifications.Private
 					data.SetCustomWhenDate(notificationExtension.customWhenDate);
 					data.SetCustomWhenChronometer(notificationExtension.customWhenChronometer);
 					data.SetColor(notificationExtension.color);
-					data.SetUseVibration(data.useVibration);
+					data.SetUseVibration(notificationExtension.useVibration);
 					data.SetVibrationPattern(notificationExtension.vibrationPattern);
 					data.SetUseLights(notificationExtension.useLights);
 					data.SetLightsColor(notificationExtension.lightsColor);
@@ -62,11 +65,6 @@ namespace UnifiedNotifications.Private
 					data.SetPerson(notificationExtension.person);
             	}
             }
-
-            // Runs after the extension copy, so every notification gets "app_icon" and a clear
-            // colour whatever the extension held.
-            data.SetLargeIconResource("app_icon");
-            data.SetColor(UnityEngine.Color.clear);
 
             // A positive repeatInterval selects the repeating overload; zero or negative sends the
             // notification once.

@@ -37,6 +37,7 @@ namespace UnifiedNotifications.Extensions.Android
 		System.DateTime? 	customWhenDate 			{ get; set; }
 		System.TimeSpan? 	customWhenChronometer 	{ get; set; }
 		Color 				color	 				{ get; set; }
+		bool				useVibration			{ get; set; }
 		long[]				vibrationPattern		{ get; set; }
 		bool				useLights 				{ get; set; }
 		Color 				lightsColor 			{ get; set; }
@@ -139,8 +140,7 @@ namespace UnifiedNotifications.Private.Extensions
 			customWhenChronometer	= null;
 			progressMax 			= 0;
 			group 					= "";
-			// Resource names, not file paths. The service always overwrites the large icon with
-			// "app_icon" after copying these.
+			// Resource names, not file paths.
 			smallIconResource 		= "android_logo";
 			largeIconResource 		= "app_icon";
 		}
@@ -168,6 +168,7 @@ namespace UnifiedNotifications.Private.Extensions
 		public System.DateTime? 	customWhenDate 				{ get; set; }
 		public System.TimeSpan? 	customWhenChronometer 		{ get; set; }
 		public Color 				color	 					{ get; set; }
+		public bool					useVibration				{ get; set; }
 		public long[]				vibrationPattern			{ get; set; }
 		public bool					useLights 					{ get; set; }
 		public Color 				lightsColor 				{ get; set; }
