@@ -71,13 +71,6 @@ public static class Player
         return s;
     }
 
-    static bool Active(GameObject g)
-    {
-        for (var t = g.transform; t; t = t.parent)
-            if (!t.gameObject.activeSelf) return false;
-        return true;
-    }
-
     // The topmost (last drawn) active object of that name (or path suffix) with a Button or Toggle.
     static void Click(string name, StringBuilder sb)
     {
@@ -85,7 +78,7 @@ public static class Player
         foreach (var g in Host.Objects)
         {
             var path = Path(g);
-            if ((path == name || path.EndsWith("/" + name)) && Active(g) && (g.GetComponent<Button>() || g.GetComponent<Toggle>()))
+            if ((path == name || path.EndsWith("/" + name)) && g.activeInHierarchy && (g.GetComponent<Button>() || g.GetComponent<Toggle>()))
                 hit = g;
         }
         if (!hit)
