@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 
 /// <summary>
-/// Unity Ads: a banner during play, an interstitial every second finished level and rewarded
-/// videos. Nothing is shown or offered once Global.noAds is set.
+/// Unity Ads: a banner during play, an interstitial every second finished level, and whether a
+/// rewarded video is ready. Nothing is shown or offered once Global.noAds is set.
 /// </summary>
 public class AdsManager : MonoBehaviour
 {

@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class Coroutiner {
   public static Coroutine StartCoroutine(IEnumerator iterationResult) {
-    var object_ = new GameObject("Coroutiner"); 
-    var instance = (object_.AddComponent(typeof(CoroutinerInstance))) as CoroutinerInstance;
+    var host = new GameObject("Coroutiner"); 
+    var instance = host.AddComponent(typeof(CoroutinerInstance)) as CoroutinerInstance;
     return instance.ProcessWork(iterationResult);
   }
 }

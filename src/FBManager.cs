@@ -168,14 +168,14 @@ public class FBManager : MonoBehaviour
     /// </summary>
     void SpecialUnlock ()
     {
-        int totalcount = 3;
+        int firstStage = 3;
 
         if (!Global.stageUnloacked[1])
         {
-            totalcount = 2;
+            firstStage = 2;
         }
 
-        PopupWithImage.instance.setPopUpOk ("Wooohhooo!", "Stage " + totalcount + " to Stage 5", MenuManager.instance.spacialUnlockSprite, "is unlocked!", "  ",
+        PopupWithImage.instance.setPopUpOk ("Wooohhooo!", "Stage " + firstStage + " to Stage 5", MenuManager.instance.spacialUnlockSprite, "is unlocked!", "  ",
              () =>
              {
 
@@ -332,7 +332,7 @@ public class FBManager : MonoBehaviour
     /// Takes any catalog item id, not only coin packs. The spinner is hidden when the pay dialog is
     /// requested, not when payment ends.
     /// </summary>
-    void StartPurchase (string coinpack)
+    void StartPurchase (string itemId)
     {
         purchaseLoading.SetActive (true);
 
@@ -340,9 +340,9 @@ public class FBManager : MonoBehaviour
         List<ItemPurchaseRequest> itemPurchases = new List<ItemPurchaseRequest> ();
         itemPurchases.Add (new ItemPurchaseRequest
         {
-            ItemId = coinpack,
+            ItemId = itemId,
             Quantity = 1,
-            Annotation = "buying " + coinpack
+            Annotation = "buying " + itemId
         });
 
         var request = new StartPurchaseRequest
@@ -358,7 +358,7 @@ public class FBManager : MonoBehaviour
             Debug.Log ("OrderId " + result.OrderId);
             Debug.Log ("content " + result.Contents);
 
-            facebookPay( result.OrderId,coinpack );
+            facebookPay( result.OrderId,itemId );
 
             purchaseLoading.SetActive (false);
         }, error =>
@@ -373,14 +373,14 @@ public class FBManager : MonoBehaviour
 
 
 
-	void facebookPay(string orderId,string coinpack){
+	void facebookPay(string orderId,string itemId){
 		
         // The product URL must end with the same item id that was sent to StartPurchase.
-        string ptrStr = "https://YOUR_TITLE_ID.playfabapi.com/OpenGraphProduct/YOUR_TITLE_ID/emotstore/IAP1_0/"+coinpack;
+        string productUrl = "https://YOUR_TITLE_ID.playfabapi.com/OpenGraphProduct/YOUR_TITLE_ID/emotstore/IAP1_0/"+itemId;
 
 		// The PlayFab order id is passed as the request id, which ties the Facebook payment to
 		// that order.
-		FB.Canvas.Pay (ptrStr,
+		FB.Canvas.Pay (productUrl,
 			"purchaseitem",
 			1,
 			null,
@@ -666,11 +666,11 @@ public class FBManager : MonoBehaviour
 
 		if(screenShot != null) {
 
-			byte[] encodedText = screenShot.EncodeToPNG();
+			byte[] pngBytes = screenShot.EncodeToPNG();
 
 			WWWForm wwwForm = new WWWForm();
 
-            wwwForm.AddBinaryData ("image", encodedText, "wordswithemoji.png");
+            wwwForm.AddBinaryData ("image", pngBytes, "wordswithemoji.png");
             wwwForm.AddField ("message", shareMessage.text);
 
             FB.API ("me/photos", HttpMethod.POST, Callback, wwwForm);

@@ -98,8 +98,8 @@ public class GameMnager : MonoBehaviour {
 	public GameObject nativeShareButton;
 
 
-	#region Answer Bgs
-	[Header("Answer Bgs")]
+	#region Game Bgs
+	[Header("Game Bgs")]
 	public Sprite []gameBg;
 	public Image gameBgImage;
 	public RectTransform tutorialBox;
@@ -1100,9 +1100,9 @@ public class GameMnager : MonoBehaviour {
 	 
 
 	private IEnumerator solveAnswer() {
-	    int _tcount=0;
-		while(!checkForAnsswer() && _tcount < 1000){ 
-		  _tcount++;
+	    int tries=0;
+		while(!checkForAnsswer() && tries < 1000){ 
+		  tries++;
 			ItemEmoji item = null;
 
 		for(int i=0;i<finishedListR.Count;i++){ 
@@ -1148,6 +1148,6 @@ public class GameMnager : MonoBehaviour {
             StartCoroutine(InsertAnswer(item,ansEnd));
 		}
 		}
-        Debug.Log("While Loop : "+_tcount);
+        Debug.Log("While Loop : "+tries);
     }
 }

@@ -83,8 +83,8 @@ public class GameOver : MonoBehaviour
         AdsManager.instance.mVideoBtnClicked = false;
         coinsText.text = "" + Global.coinsEarned;
         
-        float min = GameMnager.instance.time;
-        timeTaken.text = "Time Taken: " + string.Format("{0:#00}:{1:00}", Mathf.Floor(min / 60), Mathf.Floor(min) % 60);
+        float seconds = GameMnager.instance.time;
+        timeTaken.text = "Time Taken: " + string.Format("{0:#00}:{1:00}", Mathf.Floor(seconds / 60), Mathf.Floor(seconds) % 60);
         currentStage = Global.stageNumber;
         isPopupActive = false;
         if (Global.currentLevelStars == 3)

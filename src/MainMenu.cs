@@ -19,8 +19,8 @@ public class MainMenu : MonoBehaviour
 
     public Button freeCoinsButtons;
     public Text freeCoinTimeText;
-    float adCheckTime;
-    float time;
+    float freeCoinsCheckTime;
+    float lastEscapeTime;
 
     private void Awake()
     {
@@ -56,7 +56,7 @@ public class MainMenu : MonoBehaviour
             FirebaseAnalytics.SetUserId(SystemInfo.deviceUniqueIdentifier);
             FirebaseAnalytics.LogEvent("Platform", "PlayStore", 1);
         }
-        adCheckTime = 0;
+        freeCoinsCheckTime = 0;
     }
 
     public void OnPlayClicked()
@@ -89,20 +89,20 @@ public class MainMenu : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (Time.time - time < 0.6f)
+            if (Time.time - lastEscapeTime < 0.6f)
             {
                 Application.Quit();
             }
-            time = Time.time;
+            lastEscapeTime = Time.time;
         }
         if (Global.noAds && noAdsButton.gameObject.activeSelf)
         {
             noAdsButton.gameObject.SetActive(false);
         }
-        adCheckTime += Time.deltaTime;
-        if (adCheckTime > 2 && !MenuManager.instance.stageMenu.activeSelf)
+        freeCoinsCheckTime += Time.deltaTime;
+        if (freeCoinsCheckTime > 2 && !MenuManager.instance.stageMenu.activeSelf)
         {
-            adCheckTime = 0;
+            freeCoinsCheckTime = 0;
             Global.CheckFreeCoins();
         }
         
