@@ -824,9 +824,8 @@ public class GameMnager : MonoBehaviour {
 
             PlayfabManager.GetInstance().SetUserData();
 
-            float val = time / targetTime;
             int stars;
-            if (time < 30 && moves <= answerCount)
+            if (time < targetTime && moves <= answerCount)
             {
                 Global.coinsEarned = 5;
                 stars = 3;

@@ -173,7 +173,7 @@ public class GameOver : MonoBehaviour
         }
       
         //Schedule a reminder
-        if (Global.levelNumber[Global.stageNumber] <= 100)
+        if (Global.levelNumber[Global.stageNumber] <= Global.MAXLEVELS_FOR_STAGE)
         {
             TextAsset asset = Resources.Load("Levels/Level" + (Global.getStageStartNumber() + Global.levelNumber[Global.stageNumber])) as TextAsset;
             LevelData data = JsonUtility.FromJson<LevelData>(asset.text);

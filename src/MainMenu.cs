@@ -68,7 +68,7 @@ public class MainMenu : MonoBehaviour
             if (!Global.stageUnloacked[i])
             {
                 
-                if (Global.levelNumber[i - 1] > 100  || Global.stageCompleteCount[i-1] > 0)  
+                if (Global.levelNumber[i - 1] > Global.MAXLEVELS_FOR_STAGE  || Global.stageCompleteCount[i-1] > 0)  
                 {
                     Global.stageUnloacked[i] = true;
                     Global.stageNumber = i;

@@ -112,7 +112,7 @@ public class StageItem : MonoBehaviour
 
         if (Global.stageUnloacked[stageId] == true)
         {
-            if (Global.levelNumber[stageId] > 100)
+            if (Global.levelNumber[stageId] > Global.MAXLEVELS_FOR_STAGE)
             {
                 replayButton.SetActive(true);
                 lockedButton.SetActive(false);
