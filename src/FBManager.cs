@@ -354,7 +354,7 @@ public class FBManager : MonoBehaviour
         PlayFabClientAPI.StartPurchase (request, result =>
         {
             Debug.Log ("Start purcahse :");
-            Debug.Log (string.Empty + result.ToString ());
+            Debug.Log (result.ToString ());
             Debug.Log ("OrderId " + result.OrderId);
             Debug.Log ("content " + result.Contents);
 

@@ -249,11 +249,11 @@ public class GameMnager : MonoBehaviour {
 
         if (!MultiplayerGameManager.Instance.isMultiplayer)
         {
-            Json = (TextAsset)Resources.Load("Levels/Level" + (Global.getStageStartNumber() + Global.levelNumber[Global.stageNumber])) as TextAsset;
+            Json = (TextAsset)Resources.Load("Levels/Level" + (Global.getStageStartNumber() + Global.levelNumber[Global.stageNumber]));
         }
         else
         {
-            Json = (TextAsset)Resources.Load("Levels/Level" + multiplayerLevels[mylevel]) as TextAsset;
+            Json = (TextAsset)Resources.Load("Levels/Level" + multiplayerLevels[mylevel]);
             mylevel++;
         }
 
@@ -543,8 +543,7 @@ public class GameMnager : MonoBehaviour {
 			return;
 		SpinButton.SetActive(true);
         // Hint activation calculation
-        System.TimeSpan _idletime = System.DateTime.Now.Subtract(lastClickTime).Duration();
-        idletime = _idletime;
+        idletime = System.DateTime.Now.Subtract(lastClickTime).Duration();
         if (idletime.TotalSeconds > 20)
         {
             Debug.Log("Yeaaa");
@@ -566,7 +565,7 @@ public class GameMnager : MonoBehaviour {
                     }
                     else
                     {
-                        clickedAnswerName = hit.collider.gameObject.GetComponent<RawImage>().mainTexture.name.ToString();
+                        clickedAnswerName = hit.collider.gameObject.GetComponent<RawImage>().mainTexture.name;
                         AnswerContiuousCount = 1;
                     }
                         
@@ -705,8 +704,7 @@ public class GameMnager : MonoBehaviour {
 			answerBg.sprite = answerNormalSprite;
 		}
 
-		bool ansCheck = checkForAnsswer();
-		if(ansCheck)
+		if(checkForAnsswer())
 		{
 			SoundManager.instance.PlayClip (rightAnswer, false);
 			answerBg.sprite = answerSuccessSprite;

@@ -51,7 +51,6 @@ public class GameOver : MonoBehaviour
         {
             GameObject coin = Instantiate(coinImage, coinImage.transform.position, Quaternion.identity);
             coin.transform.SetParent(transform, true);
-            RectTransform rectTrans = coin.GetComponent<RectTransform>();
 
             LeanTween.move(coin, Header.instace.coinPosition.position, 1f).setDestroyOnComplete(true).setOnComplete(() =>
             {

@@ -70,8 +70,7 @@ public static class Global
         // it, the gift is due at once.
         if (PlayerPrefs.HasKey("dateTime"))
         {
-            long temp = Convert.ToInt64(PlayerPrefs.GetString("dateTime"));
-            lastDate = DateTime.FromBinary(temp);
+            lastDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("dateTime")));
         }
         else
         {

@@ -55,8 +55,7 @@ public class Level : MonoBehaviour
 	
     public void LoadLevel()
     {
-        string file = JsonUtility.ToJson(curData);
-        Debug.Log("  "+file);
+        Debug.Log("  "+JsonUtility.ToJson(curData));
         var answer=curData.answer;
         Global.Clear(answers);
         Global.Clear(options);

@@ -73,11 +73,6 @@ public class MenuManager : MonoBehaviour
         }
         Product product = StoreManager.instance.GetProduct("special_unlock_stage2to5");
         string priceString = product.metadata.localizedPriceString;
-        int count = 3;
-        if (!Global.stageUnloacked[1])
-        {
-            count = 2;
-        }
         PopupWithImage.instance.setPopUpOk(new Color32(0, 192, 255, 255),"Special Unlock Offer!", "Buy this offer to ", spacialUnlockSprite, "Unlock all stages", "for a mega discounted price " + priceString, () =>
         {
             StoreManager.instance.InitiatePurchase("special_unlock_stage2to5");

@@ -12,7 +12,6 @@ public class NativeShare : MonoBehaviour {
 	
 	public void ShareScreenshotWithText(string text)
 	{
-		string screenShotPath = Application.persistentDataPath + "/" + ScreenshotName;
         if (takingScreenshot)
             return;
 		SoundManager.instance.PlayButtonSound();
@@ -43,10 +42,8 @@ public class NativeShare : MonoBehaviour {
     {
 		SoundManager.instance.PlayButtonSound();
         string shareText = "This game is absolutely addictive, join me ";
-        string bodyText = string.Empty;
 		string url = "https://play.google.com/store/apps/details?id=com.torvemex.zemoji";
-		url = "https://play.google.com/store/apps/details?id=com.torvemex.zemoji";
-        bodyText = shareText + url;
+        string bodyText = shareText + url;
         string subject = Application.productName;
 
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
@@ -72,7 +69,6 @@ public class NativeShare : MonoBehaviour {
     void Share(string imagePath)
     {
 		string url = "https://play.google.com/store/apps/details?id=com.torvemex.zemoji";
-		url = "https://play.google.com/store/apps/details?id=com.torvemex.zemoji";
 
         string shareText = "Help me solve Level "+Global.levelNumber[Global.stageNumber]+" in Stage " + Global.stageNames[Global.stageNumber] + ", " + url;
 		string subject = "Can you help in Words to Emojis";

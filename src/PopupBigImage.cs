@@ -40,7 +40,6 @@ public class PopupBigImage : MonoBehaviour
             coin.SetActive(true);
             coin.transform.SetParent(popup.transform, true);
 
-            RectTransform rectTrans = coin.GetComponent<RectTransform>();
 
             LeanTween.move(coin, Header.instace.coinPosition.position, 1).setDestroyOnComplete(true).setOnComplete(() =>
             {

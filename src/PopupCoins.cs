@@ -35,7 +35,6 @@ public class PopupCoins : MonoBehaviour
             GameObject coin = Instantiate(icon.gameObject, icon.transform.position, Quaternion.identity);
             coin.transform.SetParent(popup.transform, true);
 
-            RectTransform rectTrans = coin.GetComponent<RectTransform>();
             LeanTween.move(coin, Header.instace.coinPosition.position, 1).setDestroyOnComplete(true).setOnComplete(() =>
             {
                 if (gameObject.activeSelf && popup.activeSelf)

@@ -21,8 +21,7 @@ public class ShareAndGetCoinsPopup : MonoBehaviour {
         if (PlayerPrefs.HasKey("dateTime1"))
         {
             Debug.Log("KEY");
-            long temp = Convert.ToInt64(PlayerPrefs.GetString("dateTime1"));
-            oldDate = DateTime.FromBinary(temp);
+            oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("dateTime1")));
         }
         else
         {

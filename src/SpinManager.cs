@@ -46,12 +46,10 @@ public class SpinManager : MonoBehaviour
         DateTime currentTime = DateTime.Now;
         DateTime endingTime;
 
-        endingTime = new DateTime();
         if (PlayerPrefs.HasKey("spinTime"))
         {
 
-            long two = Convert.ToInt64(PlayerPrefs.GetString("spinTime"));
-            endingTime = DateTime.FromBinary(two);
+            endingTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("spinTime")));
         }
         else
         {

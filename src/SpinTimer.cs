@@ -60,10 +60,7 @@ public class SpinTimer : MonoBehaviour
         if (!SpinManager.instance.TimerUpdate())
         {
             PlayerPrefs.SetString("freshlyActive", "true");
-            DateTime endingTime;
-            endingTime = new DateTime();
-            long two = Convert.ToInt64(PlayerPrefs.GetString("spinTime"));
-            endingTime = DateTime.FromBinary(two);
+            DateTime endingTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("spinTime")));
 
             DateTime currentTime = DateTime.Now;
 

@@ -72,8 +72,6 @@ public class StageItem : MonoBehaviour
 
 
 
-        var product = StoreManager.instance.GetProduct("coins_pack2");
-
         var stageProduct = StoreManager.instance.GetProduct(Global.stageProductIds[stageId]);
 
         PopupWithImage.instance.setPopUpOk("Stage Unlock", "Would you like to unlock Stage " + (stageId + 1), MenuManager.instance.stageIcons[stageId], Global.stageNames[stageId], " for  " + stageProduct.metadata.localizedPriceString + "? ", () =>

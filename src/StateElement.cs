@@ -51,12 +51,11 @@ public class StateElement : MonoBehaviour
     void Called()
     {
         _speed = 0;
-        Vector3 endposition = new Vector3();
-        endposition = GetComponent<RectTransform>().anchoredPosition3D;
+        Vector3 endposition = GetComponent<RectTransform>().anchoredPosition3D;
 
         // Snaps to the nearest cell centre at 160k - 80; e.g. y = -230 gives (-150 / 160) → -1
         // after rounding, so y = -240.
-        endposition.y = Mathf.Round((GetComponent<RectTransform>().anchoredPosition3D.y + (80)) / (160));
+        endposition.y = Mathf.Round((GetComponent<RectTransform>().anchoredPosition3D.y + 80) / 160);
         endposition.y = endposition.y * 160 - 80;
 
 

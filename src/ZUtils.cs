@@ -6,11 +6,6 @@ using System.Net;
 
 public class ZUtils
 {
-    public ZUtils()
-    {
-
-    }
-
     public string GetHtmlFromUri(string resource)
     {
         string html = string.Empty;

@@ -5,7 +5,7 @@ namespace UnifiedNotifications.Private
 {
 	public class NotificationsServiceManagerAndroid : NotificationsServiceManagerBase
 	{
-        public NotificationsServiceManagerAndroid() : base()
+        public NotificationsServiceManagerAndroid()
         {
         }
         
@@ -36,7 +36,6 @@ namespace UnifiedNotifications.Private
 
             		data.SetTicker(notificationExtension.ticker);
             		data.SetSubText(notificationExtension.subText);
-					data.SetProgressMax(notificationExtension.progressMax);
 					data.SetProgressMax(notificationExtension.progressMax);
 					data.SetProgress(notificationExtension.progress);
 					data.SetProgressIndeterminate(notificationExtension.progressIndeterminate);
