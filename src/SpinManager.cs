@@ -38,8 +38,8 @@ public class SpinManager : MonoBehaviour
 
     /// <summary>
     /// Returns true when the spinTime cooldown has under a minute left, is already past or is a day
-    /// or more away, and at least one spin remains. spinTime holds a DateTime.ToBinary value as a string; a missing key
-    /// is seeded with now, so the first check counts as ready.
+    /// or more away, and at least one spin remains. spinTime holds a DateTime.ToBinary value as a
+    /// string; a missing key is seeded with now, so the first check counts as ready.
     /// </summary>
     public bool TimerUpdate()
     {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): the Android Java bridge as a device that keeps the calls and prints started activities.
+// Stand-in for Unity's engine (UnityEngine): the Android Java bridge as a device that prints started activities.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,21 +6,17 @@ namespace UnityEngine;
 
 public class AndroidJavaObject
 {
-	public static readonly List<string> Calls = new();
 	public readonly string className;
 	public readonly Dictionary<string, object> fields = new(), extras = new();
 	public AndroidJavaObject(string className, params object[] args)
 	{
 		this.className = className;
-		Note("new " + className, args);
 		if (args.Length > 0) fields["value"] = args[0];
 	}
-	static void Note(string s, object[] a) => Calls.Add(s + "(" + string.Join(", ", a) + ")");
 	static T As<T>(object v) => v is T t ? t : default;
 	public void Call(string methodName, params object[] args) => Call<object>(methodName, args);
 	public T Call<T>(string methodName, params object[] args)
 	{
-		Note(className + "." + methodName, args);
 		if (methodName == "startActivity") Host.Log("Android startActivity: " + args[0]);
 		if (methodName == "putExtra") { extras[args[0] + ""] = args[1]; return As<T>(this); }
 		if (methodName.StartsWith("set") && args.Length == 1) { fields[methodName[3..].ToLower()] = args[0]; return As<T>(this); }
@@ -28,16 +24,13 @@ public class AndroidJavaObject
 	}
 	public T GetStatic<T>(string fieldName)
 	{
-		Note(className + "." + fieldName, Array.Empty<object>());
 		return As<T>(fieldName == "currentActivity" ? new AndroidJavaObject("android.app.Activity")
 			: fieldName.StartsWith("ACTION_") ? "android.intent.action." + fieldName[7..]
 			: fieldName.StartsWith("EXTRA_") ? "android.intent.extra." + fieldName[6..]
 			: fields.GetValueOrDefault(fieldName));
 	}
-	public void CallStatic(string methodName, params object[] args) => CallStatic<object>(methodName, args);
 	public T CallStatic<T>(string methodName, params object[] args)
 	{
-		Note(className + "." + methodName, args);
 		if (methodName == "parse") return As<T>(new AndroidJavaObject(className, args[0]));
 		if (methodName != "createChooser") return default;
 		var c = new AndroidJavaObject("android.content.Intent");

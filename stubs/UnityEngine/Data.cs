@@ -37,7 +37,6 @@ public static class JsonUtility
 {
 	static readonly JsonSerializerSettings S = new() { ContractResolver = new R() };
 	public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, S);
-	public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, S);
 	public static string ToJson(object obj, bool prettyPrint = false) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, S);
 	class R : DefaultContractResolver
 	{
@@ -73,6 +72,5 @@ public class TextAsset : Object
 	public TextAsset() : this("") { }
 	public TextAsset(string text) => this.text = text;
 	public string text { get; }
-	public byte[] bytes => Encoding.UTF8.GetBytes(text);
 	public override string ToString() => text;
 }

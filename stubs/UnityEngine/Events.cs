@@ -36,8 +36,7 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : MonoBehaviour
 	{
 		public static EventSystem current { get; set; }
-		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+		public void SetSelectedGameObject(GameObject selected) { }
 		void OnEnable() => current = this;
 		void OnDisable() { if (current == this) current = null; }
 	}

@@ -10,13 +10,12 @@ public sealed class GameObject : Object
 	internal readonly RectTransform rt;
 	internal bool self = true, prefab;
 	public string tag = "Untagged";
-	public GameObject(string name = "New Game Object", params Type[] components)
+	public GameObject(string name = "New Game Object")
 	{
 		this.name = name;
 		rt = new RectTransform { gameObject = this };
 		comps.Add(rt);
 		Host.roots.Add(rt);
-		foreach (var t in components) AddComponent(t);
 	}
 	public Transform transform => rt;
 	public GameObject gameObject => this;
@@ -42,7 +41,6 @@ public sealed class GameObject : Object
 		return c;
 	}
 	public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
-	public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
 	public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive); return l.ToArray(); }
 	void Collect<T>(List<T> l, bool all)
@@ -55,7 +53,7 @@ public sealed class GameObject : Object
 	public static GameObject Find(string name)
 	{
 		var p = name.Trim('/').Split('/');
-		return Host.Live().FirstOrDefault(g => g.activeInHierarchy && Path(g.rt, p, p.Length - 1));
+		return Host.Active().FirstOrDefault(g => Path(g.rt, p, p.Length - 1));
 	}
 	static bool Path(Transform t, string[] p, int i) => t.name == p[i] && (i == 0 || t.par != null && Path(t.par, p, i - 1));
 

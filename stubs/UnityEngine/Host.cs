@@ -11,7 +11,7 @@ public static class Host
 	internal static readonly List<Transform> roots = new();
 	internal static readonly List<Coroutine> cos = new();
 	internal static readonly List<Inv> invokes = new();
-	internal static readonly List<(Object o, double t)> doomed = new();
+	internal static readonly List<Object> doomed = new();
 	internal static readonly List<Action> later = new();
 	internal static bool building;
 	const double Eps = 1e-6;
@@ -24,7 +24,7 @@ public static class Host
 		Time.T = Time.U = 0; Time.frameCount = 0; Time.timeScale = 1; Time.dt = FrameTime;
 		Input.down = Input.held = Input.up = false; Input.keys.Clear(); Input.pos = default;
 		Application.Init(); PlayerPrefs.Load(); Resources.cache.Clear(); Random.InitState(1);
-		EventSystems.EventSystem.current = null; Social.Reset(); AndroidJavaObject.Calls.Clear();
+		EventSystems.EventSystem.current = null; Social.Reset();
 	}
 	static void Forget(GameObject g) { g.dead = true; foreach (var c in g.comps) c.dead = true; foreach (var k in g.rt.kids) Forget(k.gameObject); }
 
@@ -33,16 +33,18 @@ public static class Host
 	public static void MakePrefab(GameObject go) { go.prefab = true; foreach (var k in go.rt.kids) MakePrefab(k.gameObject); }
 
 	public static IEnumerable<GameObject> Objects => Live();
-	internal static List<GameObject> Live() { var l = new List<GameObject>(); foreach (var t in roots) Walk(t, l); return l; }
-	static void Walk(Transform t, List<GameObject> l) { if (t.gameObject.prefab) return; l.Add(t.gameObject); foreach (var k in t.kids) Walk(k, l); }
-	static List<MonoBehaviour> Scripts() => Live().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToList();
+	internal static List<GameObject> Live(bool activeOnly = false) { var l = new List<GameObject>(); foreach (var t in roots) Walk(t, l, activeOnly); return l; }
+	// Destroyed objects are out of the tree, so pruning inactive subtrees leaves the activeInHierarchy ones.
+	static void Walk(Transform t, List<GameObject> l, bool activeOnly) { if (t.gameObject.prefab || activeOnly && !t.gameObject.self) return; l.Add(t.gameObject); foreach (var k in t.kids) Walk(k, l, activeOnly); }
+	internal static List<GameObject> Active() => Live(true);
+	static List<MonoBehaviour> Scripts() => Active().SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToList();
 	static void Each(string msg) { foreach (var m in Scripts()) if (m.on && m.started && !m.dead) Life.Msg(m, msg); }
 
 	public static void Frame()
 	{
 		Time.frameCount++; Time.dt = FrameTime * Time.timeScale;
 		foreach (var m in Scripts()) if (m.on && !m.started && !m.dead) { m.started = true; Life.Msg(m, "Start"); }
-		foreach (var g in Live()) if (g.activeInHierarchy && g.GetComponent<UI.HorizontalLayoutGroup>() is { enabled: true } h) h.Lay();
+		foreach (var g in Active()) if (g.GetComponent<UI.HorizontalLayoutGroup>() is { enabled: true } h) h.Lay();
 		Each("Update");
 		foreach (var a in later.ToArray()) { later.Remove(a); try { a(); } catch (Exception e) { Debug.LogException(e); } }
 		foreach (var i in invokes.ToArray())
@@ -58,7 +60,7 @@ public static class Host
 		Each("LateUpdate");
 		LeanTween.Update();
 		foreach (var c in cos.ToArray()) if (!c.done && c.eof) Co.Step(c);
-		foreach (var d in doomed.ToArray()) if (Time.T >= d.t - Eps) { doomed.Remove(d); Life.Kill(d.o); }
+		foreach (var d in doomed.ToArray()) { doomed.Remove(d); Life.Kill(d); }
 		Time.T += Time.dt; Time.U += FrameTime;
 		Input.down = Input.up = false; Input.keys.Clear();
 	}
@@ -106,7 +108,6 @@ public class BoxCollider2D : Collider2D { public Vector2 size; }
 public struct RaycastHit2D
 {
 	public Collider2D collider;
-	public Vector2 point;
 	public Transform transform => collider ? collider.transform : null;
 	public static implicit operator bool(RaycastHit2D h) => h.collider;
 }
@@ -116,8 +117,8 @@ public static class Physics2D
 	public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 	{
 		Collider2D hit = null;
-		foreach (var g in Host.Live())
-			if (g.activeInHierarchy) foreach (var c in g.comps) if (c is Collider2D k && k.en && k.Holds(origin)) hit = k;
-		return new RaycastHit2D { collider = hit, point = origin };
+		foreach (var g in Host.Active())
+			foreach (var c in g.comps) if (c is Collider2D k && k.en && k.Holds(origin)) hit = k;
+		return new RaycastHit2D { collider = hit };
 	}
 }

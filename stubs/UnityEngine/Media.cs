@@ -69,12 +69,9 @@ public class AudioSource : Behaviour
 	public bool isPlaying => clip && start >= 0 && (loop || Time.U < start + clip.length);
 	public void Play() => start = Time.U;
 	public void Stop() => start = -1;
-	public void Pause() => start = -1;
 }
 
 public class Animator : Behaviour
 {
-	public float speed = 1;
-	public string state { get; private set; }
-	public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
+	public void Play(string stateName, int layer = -1, float normalizedTime = 0) { }
 }

@@ -95,13 +95,14 @@ static class Life
 			f = x.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == n && m.GetParameters().Length < 2);
 		return cache[(t, n)] = f;
 	}
-	internal static void Call(MonoBehaviour b, MethodInfo f, object v = null)
+	internal static void Call(MonoBehaviour b, MethodInfo f, object v = null) => Run(b, f, f.GetParameters().Length == 0 ? null : new[] { v });
+	static void Run(MonoBehaviour b, MethodInfo f, object[] args)
 	{
-		try { if (f.Invoke(b, f.GetParameters().Length == 0 ? null : new[] { v }) is IEnumerator e) b.StartCoroutine(e); }
+		try { if (f.Invoke(b, args) is IEnumerator e) b.StartCoroutine(e); }
 		catch (TargetInvocationException x) { Debug.LogException(x.InnerException); }
 		catch (Exception x) { Debug.LogException(x); }
 	}
-	internal static void Msg(MonoBehaviour b, string n) { if (Find(b.GetType(), n) is { } f && f.GetParameters().Length == 0) Call(b, f); }
+	internal static void Msg(MonoBehaviour b, string n) { if (Find(b.GetType(), n) is { } f && f.GetParameters().Length == 0) Run(b, f, null); }
 
 	internal static void Activate(GameObject g)
 	{
@@ -112,8 +113,9 @@ static class Life
 	internal static void Wake(MonoBehaviour m)
 	{
 		if (!m.awake) { m.awake = true; Msg(m, "Awake"); }
-		if (m.en && !m.on && !m.dead && m.gameObject.activeInHierarchy) { m.on = true; Msg(m, "OnEnable"); }
+		if (m.en && !m.dead && m.gameObject.activeInHierarchy) On(m);
 	}
+	static void On(MonoBehaviour m) { if (!m.on) { m.on = true; Msg(m, "OnEnable"); } }
 	static void Off(MonoBehaviour m) { if (m.on) { m.on = false; Msg(m, "OnDisable"); } }
 	internal static void Deactivate(GameObject g)
 	{
@@ -129,8 +131,8 @@ static class Life
 	internal static void Enabled(Behaviour b)
 	{
 		if (b is not MonoBehaviour m || Host.building || !m.awake || !m.gameObject.activeInHierarchy) return;
-		if (m.en && !m.on) { m.on = true; Msg(m, "OnEnable"); }
-		else if (!m.en) Off(m);
+		if (m.en) On(m);
+		else Off(m);
 	}
 	internal static void Kill(Object o)
 	{

@@ -24,10 +24,10 @@ public class Object
 	public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, null, default);
 	public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => Clone(original, parent, worldPositionStays, null, default);
 	public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => Clone(original, parent, true, position, rotation);
-	public static void Destroy(Object obj, float t = 0) { if (obj) Host.doomed.Add((obj, Time.T + t)); }
+	public static void Destroy(Object obj) { if (obj) Host.doomed.Add(obj); }
 	public static void DestroyImmediate(Object obj) => Life.Kill(obj);
 	public static void DontDestroyOnLoad(Object target) { }
-	public static Object FindObjectOfType(Type t) => Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.Cast<Object>().Prepend(g)).FirstOrDefault(t.IsInstanceOfType);
+	public static Object FindObjectOfType(Type t) => Host.Active().SelectMany(g => g.comps.Cast<Object>().Prepend(g)).FirstOrDefault(t.IsInstanceOfType);
 	public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -99,7 +99,6 @@ public class Component : Object
 	public override string name { get => gameObject.name; set => gameObject.name = value; }
 	public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 	public T GetComponent<T>() => gameObject.GetComponent<T>();
-	public Component GetComponent(Type t) => gameObject.GetComponent(t);
 	public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 	public void SendMessage(string methodName, object value = null, SendMessageOptions options = 0) => gameObject.SendMessage(methodName, value, options);
 	public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, null, options);
