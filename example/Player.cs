@@ -64,10 +64,11 @@ public static class Player
         }
     }
 
-    static string Path(GameObject g)
+    // The names from the root (or from below stop) down to the object.
+    internal static string Path(GameObject g, Transform stop = null)
     {
         var s = g.name;
-        for (var t = g.transform.parent; t; t = t.parent) s = t.name + "/" + s;
+        for (var t = g.transform.parent; t && t != stop; t = t.parent) s = t.name + "/" + s;
         return s;
     }
 

@@ -44,9 +44,7 @@ public static class Program
             var r = g.GetComponent<SpriteRenderer>();
             if (!r) continue;
             var p = g.transform.position;
-            var path = g.name;
-            for (var t = g.transform.parent; t && t != lv.transform; t = t.parent) path = t.name + "/" + path;
-            sb.AppendLine($"{path} sprite:{(r.sprite && r.sprite.texture ? r.sprite.texture.name : "none")} at ({p.x},{p.y})");
+            sb.AppendLine($"{Player.Path(g, lv.transform)} sprite:{(r.sprite && r.sprite.texture ? r.sprite.texture.name : "none")} at ({p.x},{p.y})");
         }
         return sb.ToString();
     }

@@ -7,15 +7,13 @@ using UnityEngine.UI;
 using Xunit;
 
 // Plays levels through the scene: gift not due, game-over counters zero, spin panel closed.
-public abstract class BoardScene : SceneTest
+public abstract class BoardScene : MenuTest
 {
     protected BoardScene()
     {
-        Global.lastDate = DateTime.Now.AddHours(12);
         foreach (var (f, v) in new (string, object)[] { ("gameCompleteCount", 0), ("inAppPopup", false), ("ratePopup", false), ("inAppAds", 2) })
             GameOverStatic(f, v);
         AdsManager.adCount = AdsManager.adShowCount = 0;
-        Do("click SpinClose");
     }
 
     protected static void GameOverStatic(string f, object v) => typeof(GameOver).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, v);
@@ -24,7 +22,7 @@ public abstract class BoardScene : SceneTest
     protected static string[] P(string key) => Regex.Matches(Do("screen"), Regex.Escape(key) + @"\S* collider@\((\d+),(\d+)").Select(m => m.Groups[1] + " " + m.Groups[2]).ToArray();
     protected static string E(string e) => P("[emoji:" + e + "]")[0];
     protected static string Drag(string from, string to) => Do($"drag {from} {to}", "wait 1");
-    protected static string Tap(params string[] es) => string.Concat(es.Select(e => Drag(E(e), E(e))));
+    protected static string Tap(params string[] es) => string.Concat(es.Select(e => { var p = E(e); return Drag(p, p); }));
     protected static string Ans => string.Join(",", G.answerBlocks.Select(b => b.item ? b.item.itemName : "-"));
     protected static string Sprite(string n) => Find(n).GetComponent<Image>().sprite.name;
 

@@ -40,7 +40,7 @@ public abstract class SceneTest
     // Runs the commands as typed at the start and returns what they printed.
     protected static string Do(params string[] commands) => string.Concat(commands.Select(Player.Do));
 
-    protected static GameObject Find(string name) => Host.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+    protected static GameObject Find(string name) => GameObject.Find(name);
 
     protected static bool On(string name) => Find(name) != null;
 
