@@ -1,5 +1,4 @@
 // Stand-in for the analytics SDKs (Firebase.Analytics, GameAnalyticsSDK, AppsFlyer, UnityEngine.Analytics): each prints the event.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Firebase.Analytics
@@ -9,7 +8,6 @@ namespace Firebase.Analytics
         internal string text;
         public Parameter(string parameterName, string parameterValue) { text = parameterName + "=" + parameterValue; }
         public Parameter(string parameterName, long parameterValue) : this(parameterName, parameterValue.ToString()) { }
-        public Parameter(string parameterName, double parameterValue) : this(parameterName, parameterValue.ToString(System.Globalization.CultureInfo.InvariantCulture)) { }
     }
 
     public static class FirebaseAnalytics
@@ -19,10 +17,7 @@ namespace Firebase.Analytics
 
         public static void SetAnalyticsCollectionEnabled(bool enabled) { Enabled = enabled; Print("collection " + (enabled ? "on" : "off")); }
         public static void SetUserId(string userId) => Print("user " + userId);
-        public static void LogEvent(string name) => LogEvent(name, new Parameter[0]);
-        public static void LogEvent(string name, string parameterName, string parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void LogEvent(string name, string parameterName, long parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
-        public static void LogEvent(string name, string parameterName, double parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void LogEvent(string name, params Parameter[] parameters) => Print(name + " " + string.Join(" ", parameters.Select(p => p.text)));
 
         static void Print(string s) => UnityEngine.Host.Log("Firebase: " + s.TrimEnd());
@@ -50,14 +45,8 @@ public static class AppsFlyer
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled }
-
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData = null)
-        {
-            Host.Log("UnityAnalytics: " + customEventName + (eventData == null ? "" : " " + string.Join(" ", eventData.Select(kv => kv.Key + "=" + kv.Value))));
-            return AnalyticsResult.Ok;
-        }
+        public static void CustomEvent(string customEventName) => Host.Log("UnityAnalytics: " + customEventName);
     }
 }

@@ -15,8 +15,8 @@ namespace Facebook.Unity
     public enum HttpMethod { GET, POST, DELETE }
 
     public interface IResult { string Error { get; } IDictionary<string, object> ResultDictionary { get; } string RawResult { get; } }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
-    public interface IGraphResult : IResult { Texture2D Texture { get; } }
+    public interface ILoginResult : IResult { }
+    public interface IGraphResult : IResult { }
     public interface IAppRequestResult : IResult { }
     public interface IPayResult : IResult { }
 
@@ -25,8 +25,6 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
         public string RawResult { get; set; }
-        public AccessToken AccessToken { get; set; }
-        public Texture2D Texture { get; set; }
 
         public Result(JToken raw)
         {
@@ -79,7 +77,7 @@ namespace Facebook.Unity
             var old = AccessToken.CurrentAccessToken?.Permissions ?? new string[0];
             var t = AccessToken.CurrentAccessToken = new AccessToken { UserId = "10000", Permissions = old.Union(permissions ?? new string[0]).ToList() };
             Host.Log("Facebook: logged in as " + t.UserId + " with " + string.Join(",", t.Permissions));
-            callback?.Invoke(new Result(JObject.FromObject(new { user_id = t.UserId, granted_permissions = t.Permissions })) { AccessToken = t });
+            callback?.Invoke(new Result(JObject.FromObject(new { user_id = t.UserId, granted_permissions = t.Permissions })));
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
@@ -111,10 +109,7 @@ namespace Facebook.Unity
             callback?.Invoke(new Result(JObject.FromObject(new { request = id, to = list })));
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
-        {
-            Host.Log(("Facebook: " + logEvent + " " + valueToSum + " " + (parameters == null ? "" : JsonConvert.SerializeObject(parameters))).TrimEnd());
-        }
+        public static void LogAppEvent(string logEvent) => Host.Log("Facebook: " + logEvent);
 
         public static class Canvas
         {

@@ -41,18 +41,9 @@ public class LTDescr
 	float Ease(float r) => ease switch
 	{
 		LeanTweenType.easeInQuad => r * r,
-		LeanTweenType.easeOutQuad => r * (2 - r),
 		LeanTweenType.easeInOutQuad => r < .5f ? 2 * r * r : -1 + (4 - 2 * r) * r,
-		LeanTweenType.easeInCubic => r * r * r,
-		LeanTweenType.easeOutCubic => 1 + (r - 1) * (r - 1) * (r - 1),
-		LeanTweenType.easeInOutCubic => r < .5f ? 4 * r * r * r : 1 + 4 * (r - 1) * (r - 1) * (r - 1),
-		LeanTweenType.easeInSine => 1 - MathF.Cos(r * MathF.PI / 2),
-		LeanTweenType.easeOutSine => MathF.Sin(r * MathF.PI / 2),
-		LeanTweenType.easeInOutSine => (1 - MathF.Cos(r * MathF.PI)) / 2,
 		LeanTweenType.easeOutBounce => r < 1 / 2.75f ? 7.5625f * r * r : r < 2 / 2.75f ? 7.5625f * (r -= 1.5f / 2.75f) * r + .75f
 			: r < 2.5f / 2.75f ? 7.5625f * (r -= 2.25f / 2.75f) * r + .9375f : 7.5625f * (r -= 2.625f / 2.75f) * r + .984375f,
-		LeanTweenType.easeInBack => r * r * (2.70158f * r - 1.70158f),
-		LeanTweenType.easeOutBack => 1 + (r - 1) * (r - 1) * (2.70158f * (r - 1) + 1.70158f),
 		_ => r
 	};
 }
@@ -71,14 +62,14 @@ public static class LeanTween
 	}
 	static LTDescr V3(GameObject g, float time, Func<Vector3> get, Action<Vector3> set, Vector3 to) => Add(g, time, get, set, to, (a, b, r) => a + (b - a) * r);
 	static LTDescr F(GameObject g, float time, Func<float> get, Action<float> set, float to) => Add(g, time, get, set, to, (a, b, r) => a + (b - a) * r);
-	static LTDescr Col(GameObject g, float time, bool text, Func<Color, Color> to)
+	static LTDescr Col(GameObject g, float time, bool text, Color to)
 	{
 		Graphic gr = text ? g.GetComponent<Text>() : g.GetComponent<Graphic>();
 		var s = g.GetComponent<SpriteRenderer>();
-		Color from = default, end = default;
+		Color from = default;
 		var d = new LTDescr { g = g, time = time };
-		d.init = () => { from = gr ? gr.color : s ? s.color : Color.white; end = to(from); };
-		d.apply = r => { var c = Color.LerpUnclamped(from, end, r); if (gr) gr.color = c; else if (s) s.color = c; };
+		d.init = () => from = gr ? gr.color : s ? s.color : Color.white;
+		d.apply = r => { var c = Color.LerpUnclamped(from, to, r); if (gr) gr.color = c; else if (s) s.color = c; };
 		tweens.Add(d);
 		return d;
 	}
@@ -91,9 +82,8 @@ public static class LeanTween
 	public static LTDescr scale(RectTransform rectTrans, Vector3 to, float time) => scale(rectTrans.gameObject, to, time);
 	public static LTDescr scaleX(GameObject gameObject, float to, float time) { var t = gameObject.transform; return F(gameObject, time, () => t.localScale.x, x => t.localScale = new Vector3(x, t.localScale.y, t.localScale.z), to); }
 	public static LTDescr scaleY(GameObject gameObject, float to, float time) { var t = gameObject.transform; return F(gameObject, time, () => t.localScale.y, y => t.localScale = new Vector3(t.localScale.x, y, t.localScale.z), to); }
-	public static LTDescr color(GameObject gameObject, Color to, float time) => Col(gameObject, time, false, _ => to);
-	public static LTDescr color(RectTransform rectTrans, Color to, float time) => Col(rectTrans.gameObject, time, false, _ => to);
-	public static LTDescr textColor(RectTransform rectTrans, Color to, float time) => Col(rectTrans.gameObject, time, true, _ => to);
+	public static LTDescr color(RectTransform rectTrans, Color to, float time) => Col(rectTrans.gameObject, time, false, to);
+	public static LTDescr textColor(RectTransform rectTrans, Color to, float time) => Col(rectTrans.gameObject, time, true, to);
 	public static LTDescr play(RectTransform rectTransform, Sprite[] sprites)
 	{
 		var img = rectTransform.GetComponent<Image>();

@@ -83,7 +83,7 @@ namespace PlayFab
         }
 
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> onSuccess, Action<PlayFabError> onError, object customData = null)
-            => onSuccess?.Invoke(new GetUserDataResult { Data = data.Where(kv => request.Keys == null || request.Keys.Contains(kv.Key)).ToDictionary(kv => kv.Key, kv => new UserDataRecord { Value = kv.Value }) });
+            => onSuccess?.Invoke(new GetUserDataResult { Data = data.ToDictionary(kv => kv.Key, kv => new UserDataRecord { Value = kv.Value }) });
 
         public static void AddUserVirtualCurrency(AddUserVirtualCurrencyRequest request, Action<ModifyUserVirtualCurrencyResult> onSuccess, Action<PlayFabError> onError, object customData = null)
             => onSuccess?.Invoke(Modify(request.VirtualCurrency, request.Amount));
@@ -117,7 +117,7 @@ namespace PlayFab.ClientModels
     public class GetUserInventoryResult { public List<ItemInstance> Inventory; public Dictionary<string, int> VirtualCurrency; }
     public class UpdateUserDataRequest { public Dictionary<string, string> Data; }
     public class UpdateUserDataResult { }
-    public class GetUserDataRequest { public List<string> Keys; }
+    public class GetUserDataRequest { }
     public class UserDataRecord { public string Value; }
     public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; }
     public class AddUserVirtualCurrencyRequest { public string VirtualCurrency; public int Amount; }

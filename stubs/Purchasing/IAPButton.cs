@@ -17,7 +17,7 @@ namespace UnityEngine.Purchasing
         public string productId;
         public OnPurchaseCompletedEvent onPurchaseComplete = new OnPurchaseCompletedEvent();
         public OnPurchaseFailedEvent onPurchaseFailed = new OnPurchaseFailedEvent();
-        public Text titleText, priceText;
+        public Text priceText;
 
         void Awake()
         {
@@ -30,7 +30,6 @@ namespace UnityEngine.Purchasing
             var p = IAPButtonStoreManager.Instance.StoreController?.products.WithID(productId);
             if (p == null) return;
             if (priceText) priceText.text = p.metadata.localizedPriceString;
-            if (titleText) titleText.text = p.metadata.localizedTitle;
         }
 
         public void PurchaseProduct() => IAPButtonStoreManager.Instance.InitiatePurchase(this);
@@ -42,8 +41,6 @@ namespace UnityEngine.Purchasing
 
             IStoreController controller;
             IAPButton pending;
-
-            public IExtensionProvider ExtensionProvider { get; private set; }
 
             public IStoreController StoreController
             {
@@ -67,7 +64,7 @@ namespace UnityEngine.Purchasing
                 else controller.InitiatePurchase(button.productId);
             }
 
-            public void OnInitialized(IStoreController c, IExtensionProvider e) { controller = c; ExtensionProvider = e; }
+            public void OnInitialized(IStoreController c, IExtensionProvider e) { controller = c; }
             public void OnInitializeFailed(InitializationFailureReason error) { }
 
             public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)

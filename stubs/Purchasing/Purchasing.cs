@@ -36,8 +36,7 @@ namespace UnityEngine.Purchasing
 
     public class IDs
     {
-        public Dictionary<string, string> ids = new Dictionary<string, string>();
-        public void Add(string id, params string[] stores) { foreach (var s in stores) ids[s] = id; }
+        public void Add(string id, params string[] stores) { }
     }
 
     public class StandardPurchasingModule
